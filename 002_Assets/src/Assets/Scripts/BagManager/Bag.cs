@@ -5,18 +5,6 @@ using System.Collections.Generic;
 /// 物品背包的主类
 /// </summary>
 /// 
-public struct Item
-{
-    public int ID;
-    public string name;
-    public int IndexInList;
-    public Item(string name,int id)
-    {
-        this.ID = id;
-        this.name = name;
-        IndexInList = -1;
-    }
-}
 public abstract class Bag:MonoBehaviour {
 
     protected List<Item> ListBagItems = new List<Item>();

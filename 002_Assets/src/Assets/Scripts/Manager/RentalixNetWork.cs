@@ -496,7 +496,7 @@ public class RentalixNetWork : MonoBehaviour
     //2011方法：设置 是否需要角色在位置移动
     public void Recive2011(string juge)
     {
-        if (juge == " 0")
+        if (juge == "0")
         {
             GetGPS.Instance.NeedMoveByGPS = false;
         }
@@ -830,7 +830,7 @@ public class RentalixNetWork : MonoBehaviour
         }
         else
         {
-            UIControl.Instance.ControlAllToolsPanel(true);
+            UIControl.Instance.ControlAllToolsPanel(false);
             AndroidManager.getInstance().GetMessageFromIOSorAndroid("2023#Button_ToolExit*IsInvoke*0");
         }
     }
@@ -939,7 +939,7 @@ public class RentalixNetWork : MonoBehaviour
     {
         try
         {
-            MyGhostUIControl.Instance.ShowMessage("10", null);
+            MyGhostUIControl.Instance.ShowMessage(10);
         }
         catch (Exception ex)
         {
