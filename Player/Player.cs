@@ -165,6 +165,8 @@ public class Player
         if (raw != null && raw.texture != null) s += " texture=" + raw.texture.name;
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null) s += " sprite=" + image.sprite.name;
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null && audio.clip != null) s += " audio=" + audio.clip.name + (audio.isPlaying ? " playing" : " stopped");
         Renderer renderer = go.GetComponentInChildren<Renderer>(true);
         if (renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.mainTexture != null) s += " texture=" + renderer.sharedMaterial.mainTexture.name;
         return s;

@@ -13,12 +13,23 @@ public static partial class Scenes
         Host.RegisterScene("Launch", BuildLaunch);
         Host.RegisterScene("Main", BuildMain);
         Host.RegisterScene("Empty", BuildEmpty);
+        Host.RegisterScene("GhostEdit", BuildGhostEdit);
+        Host.RegisterScene("Builder", BuildBuilder);
+        Host.RegisterScene("MyGhost", BuildMyGhost);
+        Host.RegisterScene("main01", BuildMain01);
+        Host.RegisterScene("main02", BuildMain02);
     }
 
     // 启动场景：跳转主场景，以及常驻的 AndroidManager 对象
     static void BuildLaunch()
     {
         Obj("GoMainScence").AddComponent<GoMainScence>();
+        Managers();
+    }
+
+    // 常驻的 AndroidManager 对象：手机 App 的消息、网络、数据、说话、场景和香蕉数量
+    static void Managers()
+    {
         GameObject manager = Obj("AndroidManager");
         manager.AddComponent<DoNotDestroyOnLoad>();
         manager.AddComponent<AndroidManager>();
@@ -27,6 +38,12 @@ public static partial class Scenes
         manager.AddComponent<GhostSpeak>().audioSource = manager.AddComponent<AudioSource>();
         manager.AddComponent<ScenceControlers>();
         manager.AddComponent<BananaCountManager>();
+    }
+
+    // 直接从别的场景启动时还没有常驻的 AndroidManager 对象：按 Launch 的样子补上（已有就不再建）
+    public static void EnsureManagers()
+    {
+        if (AndroidManager.getInstance() == null) Managers();
     }
 
     static void BuildEmpty()

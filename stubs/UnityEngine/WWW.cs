@@ -67,7 +67,7 @@ namespace UnityEngine
         WWW(string url, byte[] postData, Dictionary<string, string> headers, (string, int)? cacheKey = null)
         {
             this.url = url;
-            Task.Run(async () =>
+            Func<Task> work = async () =>
             {
                 try
                 {
@@ -80,7 +80,9 @@ namespace UnityEngine
                 catch (HttpRequestException e) { err = "Cannot connect to destination host: " + e.Message; }
                 catch (Exception e) { err = e.Message; }
                 finally { done = true; }
-            });
+            };
+            // Local files (file://, jar:file://) are read at once, so a frame-stepped host sees them done on its next frame.
+            if (url.StartsWith("http", StringComparison.OrdinalIgnoreCase)) Task.Run(work); else work().GetAwaiter().GetResult();
         }
 
         // Kept in memory by url and version for as long as the player runs.

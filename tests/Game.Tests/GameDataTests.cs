@@ -21,8 +21,8 @@ public class GameDataTests : GameTest
         Assert.Equal("4", GameData.Instance.GetString("NearByFoodShopCount"));
         Assert.Equal("老街牛肉面", GameData.Instance.GetString("NearbyFoodShop1Name"));
         Assert.Equal("10", GameData.Instance.GetString("EnergyPoint"));
-        Assert.Equal(0, GameData.Instance.GetIntFromDic("CharmPoint"));
-        Assert.Contains("无此键值：CharmPoint", Log);
+        Assert.Equal(0, GameData.Instance.GetIntFromDic("NoSuchKey"));
+        Assert.Contains("无此键值：NoSuchKey", Log);
     }
 
     [Fact]

@@ -39,6 +39,7 @@ public class CameraRotate : MonoBehaviour
 
     void Update()
     {
+        GetMotion();
     }
     private void GetMotion()
     {

@@ -156,15 +156,16 @@ public class ObjectPool : MonoBehaviour
     }
     public void DownGhostByInt(int n)
     {
-        for (int i = 0; i < InGameGhost.Count && i < n; i++)
+        List<GhostControl> Ghosts = new List<GhostControl>(InGameGhost);    //回收时会从列表中移除，所以遍历副本
+        for (int i = 0; i < Ghosts.Count && i < n; i++)
         {
-            if (InGameGhost[i].ThisMomentID == ClickGhost.Instance.ThisMomentID)
+            if (Ghosts[i].ThisMomentID == ClickGhost.Instance.ThisMomentID)
             {
                 n++;
             }
             else
             {
-                InGameGhost[i].IsInvoke = false;
+                Ghosts[i].IsInvoke = false;
             }
         }
     }

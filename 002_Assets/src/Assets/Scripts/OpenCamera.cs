@@ -56,7 +56,7 @@ public class OpenCamera : MonoBehaviour
 
     public void TwistPlane() 
     {
-        if (CameraPlane.localEulerAngles.y == 90)
+        if (CameraPlane.localRotation == Quaternion.Euler(-180, 90, -90))   //读回的欧拉角是等价的另一组值，所以比较旋转本身
         {
             CameraPlane.transform.localEulerAngles = new Vector3(-180, 270, -90);
         }

@@ -16,7 +16,12 @@ public class EditorGhostControl : MonoBehaviour {
 		
 	}
 
+    /// <summary>
+    /// 随机播放小鬼的一个动画
+    /// </summary>
     public void PlayRandomAnimi()
     {
+        string[] AllAnimiName = System.Enum.GetNames(typeof(GhostAction));
+        animator.Play(AllAnimiName[Random.Range(0, AllAnimiName.Length)]);
     }
 }

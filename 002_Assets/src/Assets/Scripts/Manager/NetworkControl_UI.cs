@@ -37,7 +37,7 @@ public class NetworkControl_UI : MonoBehaviour
     public void Inti()
     {
         GetAllCompoenets();
-        DicAllNetworkUI.Add(name, this);
+        DicAllNetworkUI[name] = this;
    }
 
     // Update is called once per frame

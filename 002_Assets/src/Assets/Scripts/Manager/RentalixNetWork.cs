@@ -369,7 +369,7 @@ public class RentalixNetWork : MonoBehaviour
         try
         {
             int Number = int.Parse(Count);
-            for (int i = 0; i < Math.Min(ObjectPool.Instance.InGameGhost.Count, Number); i++)
+            for (int i = Math.Min(ObjectPool.Instance.InGameGhost.Count, Number) - 1; i >= 0; i--)   //回收时会从列表中移除，所以倒着遍历
             {
                 ObjectPool.Instance.InGameGhost[i].IsInvoke = false;
             }
@@ -710,7 +710,7 @@ public class RentalixNetWork : MonoBehaviour
     public void Recive3001()
     {
         StartCoroutine(ForRecive3001());
-        for (int i = 0; i < ObjectPool.Instance.InGameBanana.Count; i++)
+        for (int i = ObjectPool.Instance.InGameBanana.Count - 1; i >= 0; i--)   //回收时会从列表中移除，所以倒着遍历
         {
             ObjectPool.Instance.InGameBanana[i].IsInvoke = false;
         }
