@@ -133,13 +133,14 @@ public class Press2dBanana : MonoBehaviour,IPointerDownHandler {
         a.GetComponent<BananaMove>().AnOtherDri = OtherDri;
         a.texture = ObjectPool.Instance.GetBananaTexture("happy");    //统一给香蕉贴图片
         ThrowOneBanana();                                             //将香蕉的数目减一
+        a.IsUserBanana = true;                                        //添加自己的香蕉的属性
+        ObjectPool.Instance.BananThrow.Add(a);                        //将自己的香蕉添加到扔出的列表中
     }
 
     /// <summary>
     /// 扔下去一个香蕉
     /// </summary>
     private void ThrowOneBanana() {                                   //需要减少一个服务器上面的香蕉
-        OpenUI();
         BananaCountManager.Instance.ThrowOneBanana();
         Debug.Log("丢出香蕉");
     }
