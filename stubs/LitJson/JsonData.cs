@@ -22,20 +22,19 @@ namespace LitJson
 
     public class JsonData
     {
-        private enum JsonType { None, Object, Array, String, Int, Long, Double, Boolean }
+        private enum JsonType { None, Object, Array, String, Int, Double, Boolean }
 
         private JsonType type;
         private List<JsonData> list;
         private OrderedDictionary<string, JsonData> dict;
         private string str;
-        private long integer;   // Int and Long
+        private long integer;
         private double dbl;
         private bool boolean;
 
         public JsonData() { }
         private JsonData(string value) { type = JsonType.String; str = value; }
-        private JsonData(int value) { type = JsonType.Int; integer = value; }
-        private JsonData(long value) { type = JsonType.Long; integer = value; }
+        private JsonData(long value) { type = JsonType.Int; integer = value; }
         private JsonData(double value) { type = JsonType.Double; dbl = value; }
         private JsonData(bool value) { type = JsonType.Boolean; boolean = value; }
 
@@ -48,7 +47,6 @@ namespace LitJson
                 case JsonValueKind.True: return new JsonData(true);
                 case JsonValueKind.False: return new JsonData(false);
                 case JsonValueKind.Number:
-                    if (e.TryGetInt32(out int i)) return new JsonData(i);
                     if (e.TryGetInt64(out long l)) return new JsonData(l);
                     return new JsonData(e.GetDouble());
                 case JsonValueKind.Array:
@@ -94,26 +92,14 @@ namespace LitJson
         {
             if (type == JsonType.None) { type = JsonType.Array; list = new List<JsonData>(); }
             if (type != JsonType.Array) throw new InvalidOperationException("Add needs an array (it is " + type + ")");
-            list.Add(Wrap(value));
+            if (value != null && value is not JsonData) throw new NotSupportedException("Only JsonData values can be added, not a " + value.GetType());
+            list.Add((JsonData)value);
             return list.Count - 1;
         }
 
-        private static JsonData Wrap(object value) => value switch
-        {
-            null => null,
-            JsonData d => d,
-            string s => new JsonData(s),
-            int i => new JsonData(i),
-            long l => new JsonData(l),
-            double d => new JsonData(d),
-            float f => new JsonData((double)f),
-            bool b => new JsonData(b),
-            _ => throw new ArgumentException("Cannot store a " + value.GetType() + " in JsonData")
-        };
-
         public double ValueAsDouble() => type switch
         {
-            JsonType.Int or JsonType.Long => integer,
+            JsonType.Int => integer,
             JsonType.Double => dbl,
             _ => throw new InvalidOperationException("JsonData is not a number (it is " + type + ")")
         };
@@ -123,7 +109,7 @@ namespace LitJson
         public override string ToString() => type switch
         {
             JsonType.String => str,
-            JsonType.Int or JsonType.Long => integer.ToString(CultureInfo.InvariantCulture),
+            JsonType.Int => integer.ToString(CultureInfo.InvariantCulture),
             JsonType.Double => dbl.ToString(CultureInfo.InvariantCulture),
             JsonType.Boolean => boolean.ToString(),
             JsonType.None => string.Empty,
@@ -147,7 +133,7 @@ namespace LitJson
             switch (d.type)
             {
                 case JsonType.String: w.WriteStringValue(d.str); break;
-                case JsonType.Int: case JsonType.Long: w.WriteNumberValue(d.integer); break;
+                case JsonType.Int: w.WriteNumberValue(d.integer); break;
                 case JsonType.Double: w.WriteNumberValue(d.dbl); break;
                 case JsonType.Boolean: w.WriteBooleanValue(d.boolean); break;
                 case JsonType.Array:

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public float length { get; private set; }
         AudioClip() { }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
         internal static AudioClip FromData(string name, byte[] data) => new AudioClip { name = name, length = WavLength(data) };
 
         // Length in seconds of RIFF/WAVE data (its data chunk over its byte rate); 0 for anything else.

@@ -16,15 +16,6 @@ namespace UnityEngine
         // Every Debug line, in order (tests assert on it).
         public static readonly List<string> Log = new List<string>();
 
-        static string dataPath;
-        // Application.dataPath: by default the folder of the running program, so its "assets" folder is the apk's assets.
-        public static string DataPath
-        {
-            get => dataPath ?? AppContext.BaseDirectory.TrimEnd('/', '\\');
-            set => dataPath = value;
-        }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -34,7 +25,6 @@ namespace UnityEngine
         static readonly List<(int index, AsyncOperation op)> loads = new List<(int, AsyncOperation)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
         internal static Scene active;
-        static int handles;
         static bool building;                            // while a scene builder runs, Awake waits until the whole scene is built
         static float fixedDue;
 
@@ -67,33 +57,31 @@ namespace UnityEngine
         public static void SetPause(bool pause) => Notify("OnApplicationPause", pause);
 
         // One frame, in Unity's order: scene load, Start, FrameStarted, FixedUpdate steps (each followed by FixedStepped),
-        // Update, Invokes, coroutines, LateUpdate, WaitForEndOfFrame, Destroy, FrameEnded.
+        // Update, Invokes, coroutines, LateUpdate, Destroy, FrameEnded.
         public static void Step(float deltaTime)
         {
             Time.BeginFrame(deltaTime);
             RunLoads();
             RunStarts();
             Raise(FrameStarted);
-            float dt = Time.deltaTime, step = Time.fixedDeltaTime;
+            float dt = Time.deltaTime;
             fixedDue += dt;
-            while (step > 0f && fixedDue >= step - 1e-6f)
+            while (fixedDue >= Time.fixedDeltaTime - 1e-6f)
             {
-                fixedDue -= step;
-                Time.deltaTime = step;                   // as documented: deltaTime inside FixedUpdate is fixedDeltaTime
+                fixedDue -= Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;    // as documented: deltaTime inside FixedUpdate is fixedDeltaTime
                 Broadcast("FixedUpdate");
                 Raise(FixedStepped);
             }
             Time.deltaTime = dt;
             Broadcast("Update");
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             Broadcast("LateUpdate");
-            RunCoroutines(true);
             foreach (var d in doomed.ToArray())
                 if (Time.time >= d.at) { doomed.Remove(d); DestroyNow(d.obj); }
             behaviours.RemoveAll(b => b.destroyed);
             routines.RemoveAll(c => c.done);
-            invokes.RemoveAll(i => i.done);
             Raise(FrameEnded);
         }
 
@@ -102,8 +90,8 @@ namespace UnityEngine
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); scenes.Clear(); loads.Clear();
-            active = default; building = false; fixedDue = 0f; dataPath = null;
-            Time.Reset(); Application.targetFrameRate = -1; Screen.width = 1080; Screen.height = 1920; PlayerPrefs.DeleteAll();
+            active = default; building = false; fixedDue = 0f;
+            Time.Reset(); Application.targetFrameRate = -1; PlayerPrefs.DeleteAll();
             lock (Log) Log.Clear();
             Raise(Resetting);
         }
@@ -221,22 +209,20 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (var i in invokes.Where(i => !i.done && Time.time >= i.due).OrderBy(i => i.due).ToArray())
+            foreach (var i in invokes.Where(i => Time.time >= i.due).OrderBy(i => i.due).ToArray())
             {
-                if (i.done) continue;
-                if (i.owner.destroyed) { i.done = true; continue; }
-                if (i.repeat > 0f) i.due += i.repeat; else i.done = true;
-                Call(i.owner, i.method, null);
+                invokes.Remove(i);
+                if (!i.owner.destroyed) Call(i.owner, i.method, null);
             }
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var c in routines.ToArray())
             {
                 if (c.done) continue;
                 if (c.owner.destroyed) { c.done = true; continue; }
-                if (c.Ready(endOfFrame)) c.Advance();
+                if (c.Ready()) c.Advance();
             }
         }
 
@@ -275,7 +261,6 @@ namespace UnityEngine
                 if (b.awoken) Message(b, "OnDestroy");  // only objects that were once active get OnDestroy
             }
             c.destroyed = true;
-            c.OnDetached();
         }
 
         // ---- Instantiate ----
@@ -283,26 +268,17 @@ namespace UnityEngine
         // point to the copies, arrays and List<T> become new containers (elements re-pointed), ICloneable values are cloned,
         // other class instances (dictionaries, delegates …) are not serialized by Unity: the copy keeps its own initial value.
         // [NonSerialized] fields are not copied.
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) return original.CloneAsset();
+            var src = original as GameObject ?? (original as Component)?.gameObject
+                ?? throw new NotSupportedException("Instantiate copies GameObjects and components only, not a " + original.GetType().Name);
             var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component from, Component to)>();
             var copy = CloneTree(src, null, map, pairs);     // an asset while it is made: no message yet
             copy.name = src.name + "(Clone)";
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
-            var t = copy.transform;
-            t.position = src.transform.position; t.rotation = src.transform.rotation;
-            if (parent != null)
-            {
-                if (worldStays) t.SetParent(parent, true);
-                else { t.Attach(parent); t.CopyLocal(src.transform); }
-            }
-            if (position.HasValue) t.position = position.Value;
-            if (rotation.HasValue) t.rotation = rotation.Value;
-            foreach (var (_, to) in pairs) to.OnAttached();
+            copy.transform.position = src.transform.position; copy.transform.rotation = src.transform.rotation;
             copy.asset = false;
             Refresh(copy);
             return original is Component oc ? map[oc] : copy;
@@ -371,8 +347,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
-        internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].name : null;
-        internal static int SceneCount => scenes.Count;
         internal static AsyncOperation QueueLoad(int index)
         {
             var op = new AsyncOperation();
@@ -385,10 +359,9 @@ namespace UnityEngine
             while (loads.Count > 0)
             {
                 var (index, op) = loads[0];
-                if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
                 loads.RemoveAt(0);
                 LoadNow(index);
-                op.Complete();
+                op.isDone = true;
             }
         }
 
@@ -397,7 +370,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null && !go.asset && !go.kept) DestroyNow(go);
-            active = new Scene(index, ++handles);
+            active = new Scene(scenes[index].name);
             building = true;
             try { scenes[index].build(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -412,35 +385,24 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal readonly int index, handle;
-        internal Scene(int index, int handle) { this.index = index; this.handle = handle; }
-        public string name => handle != 0 ? Host.SceneName(index) : null;
-        public int buildIndex => handle != 0 ? index : -1;
-        public bool isLoaded => handle != 0 && handle == Host.active.handle;
-        public bool IsValid() => handle != 0;
+        internal Scene(string name) { this.name = name; }
+        public string name { get; }                    // null: no scene loaded
     }
 
     // One scene is loaded at a time (LoadSceneMode.Single); a load happens at the start of the next frame.
     public static class SceneManager
     {
-        public static int sceneCount => Host.active.handle != 0 ? 1 : 0;
+        public static int sceneCount => Host.active.name != null ? 1 : 0;
         public static Scene GetActiveScene() => Host.active;
         public static Scene GetSceneAt(int index)
             => index == 0 && sceneCount == 1 ? Host.active : throw new ArgumentException("Index " + index + " is out of range of loaded scenes");
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             int i = Host.SceneIndex(sceneName);
             if (i >= 0) return Host.QueueLoad(i);
             Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-            return null;
-        }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex >= 0 && sceneBuildIndex < Host.SceneCount) return Host.QueueLoad(sceneBuildIndex);
-            Debug.LogError("Cannot load scene: Invalid scene name (empty string) and invalid build index " + sceneBuildIndex);
             return null;
         }
     }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum UserAuthorization { WebCam = 1 }
 
     public static class Time
     {
@@ -14,11 +14,10 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }          // the frame's time, scaled by timeScale
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }                // scaled time since the start
-        public static float unscaledTime { get; private set; }
         // Real time since the start: the sum of the frames' real durations the host stepped (so tests stay deterministic).
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float timeScale
         {
             get => scale;
@@ -29,30 +28,31 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = unscaled; deltaTime = unscaled * scale;
-            time += deltaTime; unscaledTime += unscaled; realtimeSinceStartup += unscaled;
+            time += deltaTime; realtimeSinceStartup += unscaled;
         }
         internal static void Reset()
         {
-            scale = 1f; fixedDeltaTime = 0.02f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f; frameCount = 0;
+            scale = 1f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f; frameCount = 0;
         }
     }
 
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static string dataPath => Host.DataPath;
+        // The folder of the running program, so its "assets" folder is the apk's assets.
+        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         // -1: the platform's default rate (the player runs Android's 30 fps then).
         public static int targetFrameRate { get; set; } = -1;
-        // The user grants the camera and microphone: the request is answered at once.
-        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.Complete(); return op; }
+        // The user grants the camera: the request is answered at once.
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) => new AsyncOperation { isDone = true };
         public static bool HasUserAuthorization(UserAuthorization mode) => true;
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1080;
-        public static int height { get; internal set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     // Kept in memory for the run (cleared by Host.Reset).
@@ -78,7 +78,6 @@ namespace UnityEngine
             Console.Error.WriteLine(exception.StackTrace);
         }
         // Debug.DrawRay draws only in the editor's Scene view, never in a player build: nothing to do on the phone.
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }

@@ -1,14 +1,13 @@
 // Stand-in for Unity's Transform and RectTransform: a real parent/child hierarchy of local position, rotation and scale;
 // written from the documented API (world values are composed through the parents).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 lp, ls = Vector3.one;
         Quaternion lr = Quaternion.identity;
@@ -46,7 +45,7 @@ namespace UnityEngine
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -63,16 +62,10 @@ namespace UnityEngine
             var v = lr * Vector3.Scale(ls, vector);
             return p == null ? v : p.TransformVector(v);
         }
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-            => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
         void Turn(Quaternion q, Space relativeTo)
         {
             if (relativeTo == Space.Self) localRotation = lr * q;
@@ -85,34 +78,15 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Vector3 worldPosition)
         {
             var d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d);
         }
 
         // Hierarchy
-        public Transform parent { get => p; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.p != null) t = t.p; return t; } }
-        public int childCount => kids.Count;
-        public Transform GetChild(int index)
-            => index >= 0 && index < kids.Count ? kids[index] : throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-
-        // A child by name, or a path of names ("a/b"), active or not.
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                t = t.kids.Find(k => k.gameObject.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
+        public Transform parent => p;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -137,17 +111,6 @@ namespace UnityEngine
             p?.kids.Add(this);
         }
 
-        List<Transform> Siblings => p?.kids;
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? Host.objects.FindAll(g => g.transform.p == null).IndexOf(gameObject);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetSiblingIndex(int index)
-        {
-            if (Siblings == null) { Host.objects.Remove(gameObject); Host.objects.Insert(Math.Clamp(index, 0, Host.objects.Count), gameObject); return; }
-            Siblings.Remove(this);
-            Siblings.Insert(Math.Clamp(index, 0, Siblings.Count), this);
-        }
-
         // Local values of another transform (Instantiate); TakeOver also takes its place among the parent's children.
         internal virtual void CopyLocal(Transform from) { lp = from.lp; lr = from.lr; ls = from.ls; }
         internal void TakeOver(Transform old)
@@ -161,21 +124,19 @@ namespace UnityEngine
     }
 
     // A UI element's transform. Its anchors are one point, the middle of the parent's rectangle (as new UI elements get):
-    // so anchoredPosition is the pivot's place relative to that point and rect's size is sizeDelta.
+    // so anchoredPosition is the pivot's place relative to that point and its size is sizeDelta.
     public sealed class RectTransform : Transform
     {
-        static readonly Vector2 anchor = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         Vector2 AnchorPoint => parent is RectTransform pr
-            ? new Vector2((anchor.x - pr.pivot.x) * pr.sizeDelta.x, (anchor.y - pr.pivot.y) * pr.sizeDelta.y) : Vector2.zero;
+            ? new Vector2((0.5f - pr.pivot.x) * pr.sizeDelta.x, (0.5f - pr.pivot.y) * pr.sizeDelta.y) : Vector2.zero;
         public Vector2 anchoredPosition
         {
             get { var a = AnchorPoint; return new Vector2(localPosition.x - a.x, localPosition.y - a.y); }
             set { var a = AnchorPoint; localPosition = new Vector3(value.x + a.x, value.y + a.y, localPosition.z); }
         }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         // Host-facing: the rectangle it covers on screen, for an overlay canvas whose world units are screen pixels (rotation ignored).
         public Rect ScreenRect

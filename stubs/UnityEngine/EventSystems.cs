@@ -17,31 +17,19 @@ namespace UnityEngine.EventSystems
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsActive() => isActiveAndEnabled;
     }
 
-    public class BaseEventData
+    // The finger's pointer (one finger, the left button). The event system it is made for is not kept: nothing reads it.
+    public class PointerEventData
     {
-        internal readonly EventSystem eventSystem;
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; } = InputButton.Left;
-        public int pointerId { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
-        public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
     }
@@ -49,14 +37,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public BaseRaycaster module;
-        public float distance;
-        public int index;
-        public int depth;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-        public bool isValid => module != null && gameObject != null;
-        public override string ToString() => gameObject ? gameObject.name : "(none)";
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -74,65 +54,45 @@ namespace UnityEngine.EventSystems
             var cam = GetComponent<Camera>();
             if (cam == null) return;
             var p = eventData.position;
-            if (!Physics.Raycast(cam.ScreenPointToRay(new Vector3(p.x, p.y, 0)), out RaycastHit hit)) return;
-            resultAppendList.Add(new RaycastResult { gameObject = hit.collider.gameObject, module = this, distance = hit.distance,
-                worldPosition = hit.point, screenPosition = p, index = resultAppendList.Count });
+            if (Physics.Raycast(cam.ScreenPointToRay(new Vector3(p.x, p.y, 0)), out RaycastHit hit))
+                resultAppendList.Add(new RaycastResult { gameObject = hit.collider.gameObject });
         }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        static EventSystem s_Current;
-        public static EventSystem current
-        {
-            get { if (s_Current == null) s_Current = FindObjectOfType<EventSystem>(); return s_Current; }
-            set { s_Current = value; }
-        }
-        public int pixelDragThreshold = 10;
-
-        // The one finger is the only pointer, whatever the id.
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId) => PointerDispatch.Current?.pointerEnter != null;
-
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => Cast(eventData, raycastResults);
-
-        // All active raycasters: overlay canvases first (the one made later on top), then cameras; each caster's hits topmost first.
-        internal static void Cast(PointerEventData eventData, List<RaycastResult> results)
-        {
-            results.Clear();
-            var casters = FindObjectsOfType<BaseRaycaster>().Where(r => r != null && r.isActiveAndEnabled)
-                .OrderBy(r => r.Layer).ThenByDescending(r => r.GetInstanceID()).ToList();
-            var found = new List<RaycastResult>();
-            foreach (var caster in casters)
-            {
-                found.Clear();
-                caster.Raycast(eventData, found);
-                if (caster.Layer > 0) found.Sort((a, b) => a.distance.CompareTo(b.distance));
-                foreach (var r in found) { var x = r; x.index = results.Count; results.Add(x); }
-            }
-        }
-
-        internal static void Clear() { s_Current = null; }
-    }
+    // The scene's event system; the pointer's work is done by PointerDispatch below.
+    public class EventSystem : UIBehaviour { }
 
     // The event system's work for the finger: down, up, click, enter, exit, begin drag, drag and end drag
     // to the handlers under it, as Unity's EventSystem sends them for a touch.
     internal static class PointerDispatch
     {
+        const float DragThreshold = 10f;                  // EventSystem.pixelDragThreshold's default
         static PointerEventData data;                     // the finger's pointer while it touches the screen
-        internal static PointerEventData Current => data;
         internal static void Clear() { data = null; }
+
+        // The first hit of the active raycasters: overlay canvases first (the one made later on top), then cameras
+        // (each caster gives its hits topmost first).
+        static GameObject TopmostUnder(PointerEventData eventData)
+        {
+            var casters = Object.FindObjectsOfType<BaseRaycaster>().Where(r => r.isActiveAndEnabled)
+                .OrderBy(r => r.Layer).ThenByDescending(r => r.GetInstanceID());
+            var found = new List<RaycastResult>();
+            foreach (var caster in casters)
+            {
+                found.Clear();
+                caster.Raycast(eventData, found);
+                if (found.Count > 0) return found[0].gameObject;
+            }
+            return null;
+        }
 
         internal static void Process(Vector2 pos, bool pressed, bool released)
         {
-            if (pressed) data = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos };
+            if (pressed) data = new PointerEventData(null) { position = pos, pressPosition = pos };
             if (data == null) return;
             data.delta = pos - data.position;
             data.position = pos;
-            var hits = new List<RaycastResult>();
-            EventSystem.Cast(data, hits);
-            data.pointerCurrentRaycast = hits.Count > 0 ? hits[0] : default;
-            var over = data.pointerCurrentRaycast.gameObject;
+            var over = TopmostUnder(data);
             if (pressed) Press(over);
             if (released) { Release(over); data = null; return; }
             Hover(over);
@@ -144,13 +104,11 @@ namespace UnityEngine.EventSystems
             data.eligibleForClick = true;
             data.dragging = false;
             data.delta = Vector2.zero;
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
             Hover(over);
             var press = HandlerOf<IPointerDownHandler>(over);
             if (press != null) Execute<IPointerDownHandler>(press, h => h.OnPointerDown(data));
             else press = HandlerOf<IPointerClickHandler>(over);
             data.pointerPress = press;
-            data.rawPointerPress = over;
             data.pointerDrag = HandlerOf<IDragHandler>(over);
         }
 
@@ -162,7 +120,6 @@ namespace UnityEngine.EventSystems
                 Execute<IPointerClickHandler>(click, h => h.OnPointerClick(data));
             data.eligibleForClick = false;
             data.pointerPress = null;
-            data.rawPointerPress = null;
             if (data.dragging) Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
             data.dragging = false;
             data.pointerDrag = null;
@@ -172,9 +129,8 @@ namespace UnityEngine.EventSystems
         static void Drag()
         {
             if (data.pointerDrag == null) return;
-            float threshold = EventSystem.current != null ? EventSystem.current.pixelDragThreshold : 10;
             float dx = data.position.x - data.pressPosition.x, dy = data.position.y - data.pressPosition.y;
-            if (!data.dragging && dx * dx + dy * dy >= threshold * threshold)
+            if (!data.dragging && dx * dx + dy * dy >= DragThreshold * DragThreshold)
             {
                 Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
                 data.dragging = true;
@@ -185,7 +141,6 @@ namespace UnityEngine.EventSystems
                 Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
                 data.eligibleForClick = false;
                 data.pointerPress = null;
-                data.rawPointerPress = null;
             }
             Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
         }
@@ -198,16 +153,10 @@ namespace UnityEngine.EventSystems
             var overChain = Chain(over);
             Transform common = Chain(old).FirstOrDefault(t => overChain.Contains(t));
             foreach (var t in Chain(old).TakeWhile(t => t != common))
-            {
-                data.hovered.Remove(t.gameObject);
                 Execute<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(data));
-            }
             data.pointerEnter = over;
             foreach (var t in overChain.TakeWhile(t => t != common))
-            {
-                data.hovered.Add(t.gameObject);
                 Execute<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(data));
-            }
         }
 
         static List<Transform> Chain(GameObject go)
@@ -220,7 +169,7 @@ namespace UnityEngine.EventSystems
         static bool Handles<T>(Component c) => c is T && c != null && (c is not Behaviour b || b.isActiveAndEnabled);
 
         // The object itself or the nearest parent with an active, enabled handler of T.
-        internal static GameObject HandlerOf<T>(GameObject go)
+        static GameObject HandlerOf<T>(GameObject go)
         {
             foreach (var t in Chain(go))
                 if (t.gameObject.GetComponents<Component>().Any(Handles<T>)) return t.gameObject;
@@ -228,7 +177,7 @@ namespace UnityEngine.EventSystems
         }
 
         // Every active, enabled T on the object gets the event; an exception is logged and the others go on.
-        internal static void Execute<T>(GameObject go, Action<T> call)
+        static void Execute<T>(GameObject go, Action<T> call)
         {
             if (go == null) return;
             foreach (var c in go.GetComponents<Component>())

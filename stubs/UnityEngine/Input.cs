@@ -8,13 +8,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector2 fingerPos;
-        internal static bool held, down, up;
+        internal static bool held, down;
         static Quaternion attitudeNow = Quaternion.identity;
 
         public static Vector3 mousePosition => new Vector3(fingerPos.x, fingerPos.y, 0);
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;   // only in the frame the finger touched
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;       // only in the frame it was lifted
 
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static Compass compass { get; } = new Compass();
@@ -34,7 +32,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            fingerPos = Vector2.zero; held = down = up = false;
+            fingerPos = Vector2.zero; held = down = false;
             attitudeNow = Quaternion.identity;
             gyro.enabled = false; compass.enabled = false; location.Clear();
         }
@@ -55,19 +53,14 @@ namespace UnityEngine
         public bool enabled { get; set; }
     }
 
-    public struct AccelerationEvent
-    {
-        public Vector3 acceleration { get; internal set; }
-        public float deltaTime { get; internal set; }
-    }
+    public struct AccelerationEvent { }                // only declared by the project, never read
 
-    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2 }
 
     public struct LocationInfo
     {
         public float latitude { get; internal set; }
         public float longitude { get; internal set; }
-        public double timestamp { get; internal set; }   // seconds since 1970
     }
 
     // Start → Initializing; Running from the next frame on once the phone has a fix (the host's SetLocation).
@@ -78,14 +71,12 @@ namespace UnityEngine
         public LocationServiceStatus status { get; private set; }
         public LocationInfo lastData { get; private set; }
         public void Start() { if (status != LocationServiceStatus.Running) status = LocationServiceStatus.Initializing; }
-        public void Start(float desiredAccuracyInMeters) => Start();
-        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) => Start();
         public void Stop() { status = LocationServiceStatus.Stopped; }
 
         internal void Fix(float longitude, float latitude)
         {
             hasFix = true;
-            lastData = new LocationInfo { longitude = longitude, latitude = latitude, timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0 };
+            lastData = new LocationInfo { longitude = longitude, latitude = latitude };
         }
         internal void Frame() { if (status == LocationServiceStatus.Initializing && hasFix) status = LocationServiceStatus.Running; }
         internal void Clear() { hasFix = false; status = LocationServiceStatus.Stopped; lastData = default; }
@@ -96,7 +87,7 @@ namespace UnityEngine
         public static bool supportsGyroscope => true;   // the stand-in phone has one
     }
 
-    public class GUIUtility
+    public static class GUIUtility
     {
         // The phone's clipboard.
         public static string systemCopyBuffer { get; set; } = "";
@@ -109,8 +100,7 @@ namespace UnityEngine
         public string text { get => m_Text; set { m_Text = value ?? ""; cursor = Math.Min(cursor, m_Text.Length); select = Math.Min(select, m_Text.Length); } }
         public bool hasSelection => cursor != select;
         public string SelectedText => m_Text.Substring(Math.Min(cursor, select), Math.Abs(cursor - select));
-        public void OnFocus() => SelectAll();                     // gaining focus selects the whole text
-        public void SelectAll() { select = 0; cursor = m_Text.Length; }
+        public void OnFocus() { select = 0; cursor = m_Text.Length; }   // gaining focus selects the whole text
         public void Copy() { if (hasSelection) GUIUtility.systemCopyBuffer = SelectedText; }
     }
 
@@ -134,9 +124,6 @@ namespace UnityEngine
             if (!queuedDown) throw new InvalidOperationException("the finger is not down");
             queuedDown = false; pending.Enqueue((Kind.Up, default));
         }
-        public static bool IsDown => Input.held;
-        public static Vector2 Position => Input.fingerPos;
-        public static int PendingCount => pending.Count;               // frames still to run: at most this many
 
         static void FrameStarted()
         {
@@ -147,7 +134,7 @@ namespace UnityEngine
             {
                 var (kind, pos) = pending.Dequeue();
                 if (kind == Kind.Down) { Input.fingerPos = pos; Input.held = Input.down = pressed = true; }
-                else { Input.held = false; Input.up = released = true; }
+                else { Input.held = false; released = true; }
             }
             if (Input.held || released) PointerDispatch.Process(Input.fingerPos, pressed, released);
             Input.location.Frame();
@@ -159,8 +146,8 @@ namespace UnityEngine
         internal static void Hook()
         {
             Host.FrameStarted += FrameStarted;
-            Host.FrameEnded += () => { Input.down = Input.up = false; };
-            Host.Resetting += () => { Clear(); Input.Clear(); PointerDispatch.Clear(); EventSystem.Clear(); GUIUtility.systemCopyBuffer = ""; };
+            Host.FrameEnded += () => { Input.down = false; };
+            Host.Resetting += () => { Clear(); Input.Clear(); PointerDispatch.Clear(); GUIUtility.systemCopyBuffer = ""; };
         }
     }
 }

@@ -6,9 +6,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
+        const float NearClipPlane = 0.3f;
+        public float fieldOfView { get; } = 60f;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first enabled camera tagged "MainCamera".
@@ -25,7 +24,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             var d = transform.rotation * LocalDirection(position);
-            return new Ray(transform.position + d * nearClipPlane, d);
+            return new Ray(transform.position + d * NearClipPlane, d);
         }
 
         // x, y in screen pixels; z = world units in front of the camera.
@@ -39,8 +38,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Collision
@@ -53,31 +50,28 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         protected Collider() { PhysicsWorld.Hook(); }
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        internal bool Shown => enabled && gameObject.activeInHierarchy;
+        public bool isTrigger;
+        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
         internal abstract Shape WorldShape { get; }
         internal static float MaxAbs(Vector3 v) => Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z)));
     }
 
+    // Colliders centred on their object.
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal override Shape WorldShape => new Shape { c = transform.TransformPoint(center), r = radius * MaxAbs(transform.lossyScale), sphere = true };
+        internal override Shape WorldShape => new Shape { c = transform.position, r = radius * MaxAbs(transform.lossyScale), sphere = true };
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         internal override Shape WorldShape
         {
             get
             {
                 var q = transform.rotation; var s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
-                return new Shape { c = transform.TransformPoint(center), ax = new[] { q * Vector3.right, q * Vector3.up, q * Vector3.forward }, h = new[] { Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z) } };
+                return new Shape { c = transform.position, ax = new[] { q * Vector3.right, q * Vector3.up, q * Vector3.forward }, h = new[] { Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z) } };
             }
         }
     }
@@ -94,7 +88,6 @@ namespace UnityEngine
     {
         protected Collider2D() { PhysicsWorld.Hook(); }
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
         internal abstract Vector2[] Corners();
     }
 
@@ -105,26 +98,25 @@ namespace UnityEngine
         {
             var r = new Vector2[4]; int i = 0;
             foreach (var (sx, sy) in new[] { (-1, -1), (1, -1), (1, 1), (-1, 1) })
-                r[i++] = (Vector2)transform.TransformPoint(new Vector3(offset.x + sx * size.x / 2, offset.y + sy * size.y / 2, 0));
+                r[i++] = (Vector2)transform.TransformPoint(new Vector3(sx * size.x / 2, sy * size.y / 2, 0));
             return r;
         }
     }
 
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         const int IgnoreRaycastLayer = 2;
 
-        // Nearest hit along the ray among the enabled colliders of shown objects (not "Ignore Raycast"), as Unity's default layers do;
+        // Nearest hit along the ray among the colliders of active objects (not "Ignore Raycast"), as Unity's default layers do;
         // a collider holding the ray's origin is not hit.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default; float best = float.PositiveInfinity;
             foreach (var c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.Shown || c.gameObject.layer == IgnoreRaycastLayer) continue;
+                if (c.gameObject.layer == IgnoreRaycastLayer) continue;
                 if (c.WorldShape.Raycast(ray.origin, ray.direction, out float t) && t < best)
-                { best = t; hitInfo = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t }; }
+                { best = t; hitInfo = new RaycastHit { collider = c }; }
             }
             return hitInfo.collider != null;
         }
@@ -174,9 +166,11 @@ namespace UnityEngine
         }
     }
 
-    // Each fixed step: moves non-kinematic rigidbodies, then sends the enter (and 2D exit) messages of new overlaps.
+    // Each fixed step: moves non-kinematic rigidbodies, then sends OnCollisionEnter for new overlaps (a moving rigidbody
+    // involved) and the 2D trigger enter/exit messages.
     internal static class PhysicsWorld
     {
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(int, int)> touching = new HashSet<(int, int)>();
         static Dictionary<(int, int), (Collider2D, Collider2D)> touching2D = new Dictionary<(int, int), (Collider2D, Collider2D)>();
 
@@ -186,7 +180,7 @@ namespace UnityEngine
             Host.Resetting -= Reset; Host.Resetting += Reset;
         }
 
-        static void Reset() { touching.Clear(); touching2D.Clear(); Physics.gravity = new Vector3(0, -9.81f, 0); }
+        static void Reset() { touching.Clear(); touching2D.Clear(); }
 
         static (int, int) Key(Object a, Object b) { int x = a.GetInstanceID(), y = b.GetInstanceID(); return x < y ? (x, y) : (y, x); }
 
@@ -201,8 +195,8 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
-                if (rb.useGravity) rb.velocity += Physics.gravity * dt;
+                if (rb.isKinematic) continue;
+                if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
             }
             Contacts3D();
@@ -212,25 +206,21 @@ namespace UnityEngine
         static void Contacts3D()
         {
             var cols = new List<Collider>(); var shapes = new List<Shape>();
-            foreach (var c in Object.FindObjectsOfType<Collider>()) if (c.Shown) { cols.Add(c); shapes.Add(c.WorldShape); }
-            var now = new HashSet<(int, int)>(); var enter = new List<(Collider, Collider, bool)>();
+            foreach (var c in Object.FindObjectsOfType<Collider>()) { cols.Add(c); shapes.Add(c.WorldShape); }
+            var now = new HashSet<(int, int)>(); var enter = new List<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j]; Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra is null && rb is null || ra is not null && ReferenceEquals(ra, rb)) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && (ra is null || ra.isKinematic) && (rb is null || rb.isKinematic)) continue;
+                    if (ReferenceEquals(ra, rb) || (ra is null || ra.isKinematic) && (rb is null || rb.isKinematic)) continue;
                     if (!Shape.Overlap(shapes[i], shapes[j])) continue;
                     var key = Key(a, b); now.Add(key);
-                    if (!touching.Contains(key)) enter.Add((a, b, trigger));
+                    if (!touching.Contains(key)) enter.Add((a, b));
                 }
             touching = now;
-            foreach (var (a, b, trigger) in enter)
-            {
-                if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
+            foreach (var (a, b) in enter)
+                if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
                 else { Send(a, "OnCollisionEnter", new Collision(b)); Send(b, "OnCollisionEnter", new Collision(a)); }
-            }
         }
 
         static void Triggers2D()

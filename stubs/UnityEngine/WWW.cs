@@ -7,7 +7,6 @@ using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -29,9 +28,9 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
-        public const string Offline = "Cannot connect: the phone is offline (no http_proxy set)";
+        const string Offline = "Cannot connect: the phone is offline (no http_proxy set)";
         static readonly ConcurrentDictionary<(string, int), byte[]> cache = new ConcurrentDictionary<(string, int), byte[]>();
         static readonly ConcurrentDictionary<string, HttpClient> clients = new ConcurrentDictionary<string, HttpClient>();
 
@@ -39,21 +38,17 @@ namespace UnityEngine
         internal static void Hook() { Host.Resetting -= ClearCache; Host.Resetting += ClearCache; }
         static void ClearCache() => cache.Clear();
 
-        readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        readonly string url;
         volatile bool done;
         byte[] result = new byte[0];
         string err;
 
-        public string url { get; }
-        public bool isDone => done;
-        public float progress => done ? 1f : 0f;
         public string error => done ? err : null;
-        public byte[] bytes => done ? result : new byte[0];
         public string text
         {
             get
             {
-                var b = bytes; int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+                var b = done ? result : new byte[0]; int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
@@ -75,7 +70,6 @@ namespace UnityEngine
                     result = await Fetch(postData, headers);
                     if (cacheKey != null && err == null) cache[cacheKey.Value] = result;
                 }
-                catch (OperationCanceledException) when (cancel.IsCancellationRequested) { err = "Request aborted"; }
                 catch (TaskCanceledException) { err = "Request timeout"; }
                 catch (HttpRequestException e) { err = "Cannot connect to destination host: " + e.Message; }
                 catch (Exception e) { err = e.Message; }
@@ -88,8 +82,6 @@ namespace UnityEngine
         // Kept in memory by url and version for as long as the player runs.
         public static WWW LoadFromCacheOrDownload(string url, int version)
             => new WWW(url, null, null, (url, version));
-
-        public void Dispose() => cancel.Cancel();
 
         async Task<byte[]> Fetch(byte[] postData, Dictionary<string, string> headers)
         {
@@ -118,8 +110,8 @@ namespace UnityEngine
                 foreach (var h in headers)
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
                     { req.Content.Headers.Remove(h.Key); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
-            using var resp = await client.SendAsync(req, cancel.Token);
-            var body = await resp.Content.ReadAsByteArrayAsync(cancel.Token);
+            using var resp = await client.SendAsync(req);
+            var body = await resp.Content.ReadAsByteArrayAsync();
             if (!resp.IsSuccessStatusCode) err = $"HTTP/{resp.Version} {(int)resp.StatusCode} {resp.ReasonPhrase}";
             return body;
         }
