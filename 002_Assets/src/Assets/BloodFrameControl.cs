@@ -62,7 +62,7 @@ public class BloodFrameControl : MonoBehaviour {
     void SetAlpha(float a)
     {
         Color c = BloodImage.color;
-        c.a = Mathf.Max(0, Mathf.Min(1, a));
+        c.a = a;
         BloodImage.color = c;
     }
 }
