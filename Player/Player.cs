@@ -154,7 +154,7 @@ public class Player
     public static string Show(string name)
     {
         GameObject go = Named(name);
-        string s = name + ": active=" + go.activeInHierarchy + " position=" + go.transform.position + " scale=" + go.transform.lossyScale;
+        string s = name + ": active=" + go.activeInHierarchy + " position=" + go.transform.position + " rotation=" + go.transform.localEulerAngles + " scale=" + go.transform.lossyScale;
         Text text = go.GetComponent<Text>();
         if (text != null) s += " text=\"" + text.text + "\"";
         Graphic g = go.GetComponent<Graphic>();
@@ -166,9 +166,12 @@ public class Player
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null) s += " sprite=" + image.sprite.name;
         AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null) s += " volume=" + audio.volume.ToString(CultureInfo.InvariantCulture);
         if (audio != null && audio.clip != null) s += " audio=" + audio.clip.name + (audio.isPlaying ? " playing" : " stopped");
         Renderer renderer = go.GetComponentInChildren<Renderer>(true);
-        if (renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.mainTexture != null) s += " texture=" + renderer.sharedMaterial.mainTexture.name;
+        Texture shown = renderer != null && renderer.sharedMaterial != null ? renderer.sharedMaterial.mainTexture : null;
+        if (shown is WebCamTexture camera) s += " camera=" + (camera.isPlaying ? "playing" : "stopped");
+        else if (shown != null) s += " texture=" + shown.name;
         return s;
     }
 }

@@ -101,6 +101,9 @@ public static partial class Scenes
         pool.BananaPrefab = MainBananaPrefab(pool.BananaTexture[1]);
         pool.ArrowPrefab = MainArrowPrefab();
 
+        // 手机 App 的上线/下线通知（addOneGhost/reduceOneGhost）经它交给 1004/1003
+        Obj("GhostGobleManager").AddComponent<GhostGobleManager>();
+
         GameObject eventSystem = Obj("EventSystem");
         EventSystem es = eventSystem.AddComponent<EventSystem>();
 

@@ -1,4 +1,5 @@
 // Stand-in for the game's HTTP server (rentalixWorld/*.do): takes the proxied requests on port 8001 and answers loopback only.
+// Other GET requests get the file at that path in the files/ folder beside it (the uploaded moment pictures), or 404.
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Net;
@@ -13,6 +14,7 @@ var port = args.Length > 0 ? int.Parse(args[0])
 var readOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip };
 var writeOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web) { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 var dataPath = Path.Combine(AppContext.BaseDirectory, "data.json");
+var filesPath = Path.Combine(AppContext.BaseDirectory, "files");
 var data = JsonSerializer.Deserialize<ServerData>(File.ReadAllText(dataPath), readOptions)
     ?? throw new InvalidDataException("empty " + dataPath);
 
@@ -50,6 +52,7 @@ void Handle(HttpListenerContext ctx)
     var endpoint = req.Url!.AbsolutePath.TrimEnd('/').Split('/')[^1];
     int status = 200;
     object body;
+    byte[]? file = null;
     if (!IPAddress.IsLoopback(remote)) { status = 403; body = new { error = "loopback only" }; }
     else switch (endpoint)
     {
@@ -78,13 +81,15 @@ void Handle(HttpListenerContext ctx)
             };
             break;
         default:
-            status = 404; body = new { error = "unknown endpoint " + endpoint };
+            var local = Path.Combine(filesPath, Uri.UnescapeDataString(req.Url.AbsolutePath).TrimStart('/'));
+            if (req.HttpMethod == "GET" && File.Exists(local)) { file = File.ReadAllBytes(local); body = new { file = req.Url.AbsolutePath, length = file.Length }; }
+            else { status = 404; body = new { error = (req.HttpMethod == "GET" ? "no file " : "unknown endpoint ") + endpoint }; }
             break;
     }
     var json = JsonSerializer.Serialize(body, writeOptions);
-    var bytes = Encoding.UTF8.GetBytes(json);
+    var bytes = file ?? Encoding.UTF8.GetBytes(json);
     ctx.Response.StatusCode = status;
-    ctx.Response.ContentType = "application/json; charset=utf-8";
+    ctx.Response.ContentType = file != null ? "application/octet-stream" : "application/json; charset=utf-8";
     ctx.Response.ContentLength64 = bytes.Length;
     ctx.Response.OutputStream.Write(bytes);
     ctx.Response.Close();

@@ -153,7 +153,8 @@ namespace UnityEngine
             }
         }
 
-        // SendMessage: every MonoBehaviour of an active object (enabled or not) with a method of that name, taking no parameter or one.
+        // SendMessage: every MonoBehaviour of an active object (enabled or not) with a method of that name, taking no parameter or one;
+        // one that returns IEnumerator runs as a coroutine.
         internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
         {
             int receivers = 0;
@@ -167,7 +168,7 @@ namespace UnityEngine
                     receivers++;
                     var ps = m.GetParameters();
                     var arg = value ?? (ps.Length == 1 && ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null);
-                    Call(b, m, ps.Length == 0 ? null : new[] { arg });
+                    if (Call(b, m, ps.Length == 0 ? null : new[] { arg }) is IEnumerator routine && !b.destroyed) b.StartCoroutine(routine);   // as Unity: a coroutine starts
                 }
             if (receivers == 0 && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");

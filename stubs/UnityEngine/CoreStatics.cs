@@ -1,5 +1,5 @@
 // Stand-in for Unity's Time, Application, Screen, PlayerPrefs and Debug (and the RuntimePlatform, UserAuthorization enums):
-// the phone is an Android one; written from the documented API.
+// the phone is an Android one (or the platform the UNITY_PLATFORM setting names); written from the documented API.
 using System;
 using System.Collections.Generic;
 
@@ -39,7 +39,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.Android;
+        // Android, unless the setting UNITY_PLATFORM names another platform (e.g. IPhonePlayer).
+        public static RuntimePlatform platform => Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
         // The folder of the running program, so its "assets" folder is the apk's assets.
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         // -1: the platform's default rate (the player runs Android's 30 fps then).

@@ -52,8 +52,8 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        // Each access makes a new texture from the downloaded PNG/JPEG, as Unity's does.
-        public Texture2D texture { get { if (!done) return null; var t = new Texture2D(2, 2); t.LoadImage(result); return t; } }
+        // Each access makes a new texture from the downloaded PNG/JPEG, as Unity's does; the stand-in names it after the file, as its audioClip.
+        public Texture2D texture { get { if (!done) return null; var t = new Texture2D(2, 2) { name = Path.GetFileName(PathOf(url)) }; t.LoadImage(result); return t; } }
         public AudioClip audioClip => done ? AudioClip.FromData(Path.GetFileName(PathOf(url)), result) : null;
         public override bool keepWaiting => !done;
 

@@ -70,6 +70,7 @@ public class AppMessageTests : GameTest
         Start("Launch");
         App("2017#35");
         Assert.Equal(0.35f, GhostSpeak.Instance.Volume, 3);
+        Assert.Contains(" volume=0.35", Player.Show("AndroidManager"));
         App("2021");
         Assert.Equal("2021#1920*1080", Sent.Last());
     }
@@ -84,10 +85,10 @@ public class AppMessageTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         App("2005#3");
         Assert.Equal(3f, Time.timeScale);
-        Type("AndroidManager PauseOrStart");                // as written: the first call sets 1, the next 0
-        Assert.Equal(1f, Time.timeScale);
-        Type("AndroidManager PauseOrStart");
+        Type("AndroidManager PauseOrStart");                // the first call pauses, the next resumes
         Assert.Equal(0f, Time.timeScale);
+        Type("AndroidManager PauseOrStart");
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -163,11 +164,13 @@ public class AppMessageTests : GameTest
     public void RemovingGhostsByIdCountOrAll()
     {
         StartWithGhosts(250, 251, 252, 253);
+        App("1004#{\"userLoginNotice\":" + User(253) + "}");  // 253 logs in again: a second ghost next to the first
+        Type("wait 3");
         App("1003#999");
         Assert.Contains("无此小鬼", Log);
-        App("1003#250");
-        Assert.Contains("删除成功；", Log);
-        Assert.Equal(new[] { "251", "252", "253" }, Ghosts.Select(g => g.UserID));
+        App("1003#253");
+        Assert.Equal(2, Log.Count(l => l == "删除成功；"));     // both of 253's ghosts go
+        Assert.Equal(new[] { "250", "251", "252" }, Ghosts.Select(g => g.UserID));
         Assert.DoesNotContain("21", Sent);
         App("1008#3");
         Assert.Empty(Ghosts);
@@ -178,6 +181,23 @@ public class AppMessageTests : GameTest
         Assert.Equal(2, Ghosts.Length);
         App("1005");
         Assert.Empty(Ghosts);
+    }
+
+    [Fact]
+    public void TheTwentySeventhUserReusesTheOldestGhostAndIsCounted()
+    {
+        StartWithGhosts(Enumerable.Range(400, 26).ToArray());
+        Type("wait 5");                                     // all 26 born
+        Assert.Equal(26, Ghosts.Length);
+        App("1004#{\"userLoginNotice\":" + User(700) + "}");
+        Type("wait 1");
+        App("1007");
+        Assert.Equal("1007#26", Sent.Last());
+        Assert.Equal(new[] { "401", "700" }, new[] { Ghosts[0].UserID, Ghosts[25].UserID });   // 400's ghost, now 700's
+        App("1003#700");
+        Assert.Contains("删除成功；", Log);
+        App("1007");
+        Assert.Equal("1007#25", Sent.Last());
     }
 
     [Fact]
@@ -230,12 +250,14 @@ public class AppMessageTests : GameTest
         Assert.Equal("21", Sent.Last());                    // no ghost about
         App("2010#0");
         Assert.False(Picture.isPlaying);
+        Assert.EndsWith(" camera=stopped", Player.Show("CameraPlane"));
         Type("AndroidManager PlayCamera");
         Assert.True(Picture.isPlaying);
         Type("AndroidManager PauseCamera");
         Assert.False(Picture.isPlaying);
         App("2010#1");
         Assert.True(Picture.isPlaying);
+        Assert.EndsWith(" camera=playing", Player.Show("CameraPlane"));
         App("2006#800*600*15");
         Assert.Equal(15f, Picture.requestedFPS);
         Assert.Equal(new Vector3(24, 1, 18), Find("CameraPlane").transform.localScale);
@@ -260,6 +282,7 @@ public class AppMessageTests : GameTest
         Assert.True(plane.localRotation == Quaternion.Euler(-180, 90, -90));
         App("2009");
         Assert.True(plane.localRotation == Quaternion.Euler(-180, 270, -90));
+        Assert.Contains(" rotation=(0.0, 90.0, 90.0) ", Player.Show("CameraPlane"));
         App("2009");
         Assert.True(plane.localRotation == Quaternion.Euler(-180, 90, -90));
     }

@@ -68,6 +68,8 @@ public class BagStoreTests : GameTest
         DragSlot(slots[3], slots[5]);
         Assert.Contains("交换失败！！！", Log);
         Assert.Equal(new[] { "9", "10" }, Sent);
+        Type("tap Button_BagLastPage", "tap Button_BagNextPage");
+        Assert.Equal(101, Slots("InBagZoom")[3].NowItem.ID);   // the refused swap kept the dragged item
     }
 
     [Fact]

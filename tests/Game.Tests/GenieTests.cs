@@ -137,11 +137,21 @@ public class GenieTests : GameTest
         App("4006#3");
         Type("wait 1");
         Assert.Equal(Message(3), Said);
+
+        App("4002#2");                                      // the box fully shown: 4007 still shows its text and answers
+        Type("wait 1.5");
+        App("4007#明天会下雨");
+        Type("wait 1.5");
+        Assert.Equal("明天会下雨", Said);
+        Type("wait 4");
+        Assert.Equal(2, Sent.FindAll(s => s == "4007").Count);
     }
 
     [Fact]
     public void ForcedEndShowsTheGoodbyeAndSendsTheGenieAway()
     {
+        App("4003#你要走了吗？");                           // even while a question is fully shown
+        Type("wait 1.5");
         App("4008");
         Type("wait 1.5");
         Assert.Equal(Message(10), Said);

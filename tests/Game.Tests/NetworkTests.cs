@@ -73,9 +73,9 @@ public class NetworkTests : GameTest, IDisposable
         Type("AndroidManager SetUserIdString 9");
         Until(() => Bananas == "3");
         Type("AndroidManager ThrowOneBanana");
-        Until(() => RentalixGoble.bananaCount == 2);
+        Until(() => Bananas == "2");                        // the label follows the throw
         Assert.True(Usable);
-        BananaCountManager.Instance.StartCoroutine(BananaCountManager.Instance.retudceaBanana("9003"));
+        Type("AndroidManager retudceaBanana 9003");         // the app's message starts the coroutine
         Until(() => Log.Contains("服务器减少一个香蕉的方法执行成功"));
         Assert.Contains(Server.Lines, l => l.Contains("userUseTools.do [userId=9&itemId=9001&skillRange=3] -> 200 {\"result\":\"1\"}"));
         Assert.Contains(Server.Lines, l => l.Contains("modifyToolsCount.do [userId=9&itemId=9003] -> 200 {\"result\":\"1\"}"));
@@ -135,6 +135,16 @@ public class NetworkTests : GameTest, IDisposable
         App("2018#" + url);
         Assert.Same(clip, voice.clip);
         Assert.True(voice.isPlaying);
+    }
+
+    [Fact]
+    public void TheSampleUsersMomentPictureComesFromTheServer()
+    {
+        Start("Launch", 1);
+        Type("AndroidManager openTestCanvas", "tap Button_TestRefresh", "wait 3");
+        App("1006#250");
+        Until(() => Player.Show("MomentImage").EndsWith(" texture=2501_small.jpg"));
+        Assert.Contains(Server.Lines, l => l.Contains("GET http://server.example/LEVEMC/upload/moment/2501_small.jpg [] -> 200"));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// The other scenes: ghost editing, the block builder, the my-ghost map, scene switching, and the iOS bridge.
+// The other scenes: ghost editing, the block builder, the my-ghost map, scene switching, and the iOS bridge on an iPhone.
 using System;
 using System.IO;
 using System.Linq;
@@ -142,7 +142,6 @@ public class OtherScenesTests : GameTest
     public void AddAndReduceOneGhostPassOnTo1004And1003()
     {
         Start("Launch", 1);
-        new GameObject("GhostGobleManager").AddComponent<GhostGobleManager>();
         Type("GhostGobleManager addOneGhost {\"userLoginNotice\":{\"distance\":\"12\",\"userId\":\"31\",\"latitude\":\"30.1\",\"longitude\":\"120.2\",\"userMomentList\":[{\"smallImageUrl\":\"http://img.example/31.jpg\",\"momentId\":\"m31\"}]}}");
         Assert.Contains("已经上线的小鬼的此刻ID：m31，来自方法1004。", Log);
         Type("wait 3");                                                // born (then it is in the game's list)
@@ -151,6 +150,8 @@ public class OtherScenesTests : GameTest
         Assert.Contains("需要删除的小鬼的ID31", Log);
         Assert.Contains("删除成功；", Log);
         Assert.DoesNotContain(ObjectPool.Instance.InGameGhost, g => g.UserID == "31");
+        Type("GhostGobleManager reduceOneGhost {\"userLoginOutNotice\":{\"userId\":\"32\"}}");
+        Assert.Equal("无此小鬼", Log.Last());
     }
 
     [Fact]
@@ -204,15 +205,17 @@ public class OtherScenesTests : GameTest
     }
 
     [Fact]
-    public void IosBridgeReachesTheIosStandIn()
+    public void OnAnIPhoneTheGameSpeaksThroughTheIosBridgeOnly()
     {
-        string printed = NativeStdout(() =>
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+        try
         {
-            IOS_Test.SendiOSMomentId("m31");
-            IOS_Test.SendiOSPageInfo("page*2");
-        });
-        Assert.Equal("ios _unityMomentId m31\nios _unityProps page*2\n", printed);
-        Assert.Equal(new[] { "向ios发送此刻m31", "已经发送，检查ios!m31", "已经发送操作信息，检查ios!page*2" }, Log);
+            string printed = NativeStdout(() => { Start("Launch", 1.5f); Type("AndroidManager sendMobileMoment m31"); });
+            Assert.Equal(new[] { "ios _unityProps 8", "ios _unityMomentId m31" }, printed.Split('\n').Where(l => l.StartsWith("ios ")));
+            Assert.Empty(AndroidJavaObject.Calls);
+            Assert.Contains("已经发送，检查ios!m31", Log);
+        }
+        finally { Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
     }
 
     [DllImport("libc")] static extern int dup(int fd);

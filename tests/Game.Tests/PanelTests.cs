@@ -71,7 +71,7 @@ public class PanelTests : GameTest
         Type("tap Button_TestExit", "wait 0.1");
         Assert.Contains("删除成功；", Log);
         Assert.DoesNotContain(ObjectPool.Instance.InGameGhost, g => g.UserID == "250");
-        Type("tap Button_TestPause", "tap Button_TestPause");   // PauseOrStart: 1, then 0
+        Type("tap Button_TestPause");                       // PauseOrStart: the first pauses
         Assert.Equal(0f, Time.timeScale);
         Type("AndroidManager closeTestCanvas");
         Assert.False(Find("TestCanvas").activeInHierarchy);

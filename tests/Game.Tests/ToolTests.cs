@@ -103,6 +103,7 @@ public class ToolTests : TouchTest
         Assert.DoesNotContain("7", Sent);
         Type("drag ChooseAndDrag 0 300", "wait 1", "drag ChooseAndDrag 0 300", "wait 3");
         BananaControl first = ObjectPool.Instance.BananThrow[0], second = ObjectPool.Instance.BananThrow[1];
+        Assert.Equal(0f, first.transform.position.x, 3);    // a straight-up drag throws straight ahead
         App("3002#1");
         Assert.Equal(new[] { second }, ObjectPool.Instance.BananThrow);
         Assert.False(first.IsInvoke);

@@ -94,6 +94,15 @@ public class TouchTests : TouchTest
         Type("wait 0.2");
         Assert.Equal("angry", g.animator.currentStateName);                                          // one of the ten (seed 1)
         Assert.Matches("^GhostAnimi2[1-5]$", g.skinnedMeshRenderer.material.mainTexture.name);       // its angry face
+        Type("wait 1.2");                                                                             // angry lasts 1.11 s
+        Assert.Equal("floatfly", g.animator.currentStateName);
+        Type("wait 1.2");
+        Random.InitState(2);
+        TapAt(g.transform.position);
+        Type("wait 0.2");
+        Assert.Equal(("cute", "Shock01"), (g.animator.currentStateName, g.skinnedMeshRenderer.material.mainTexture.name));
+        Type("wait 1");                                                                               // cute lasts 1.06 s, then its face goes
+        Assert.Equal(("floatfly", "Smile01"), (g.animator.currentStateName, g.skinnedMeshRenderer.material.mainTexture.name));
 
         Type("tap 540 300");
         Assert.Contains("点击到Plane", Log);

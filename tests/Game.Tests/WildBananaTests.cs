@@ -36,12 +36,14 @@ public class WildBananaTests : TouchTest, IDisposable
         StartWithWildBananas();
         Type("wait 20");
         Assert.DoesNotContain(Wild, b => b.IsAttacking);
+        BananaControl[] all = Wild;
         ChooseTheBow();
         for (int s = 0; s < 60 && !Sent.Contains("11"); s++) Type("wait 0.5");
         Assert.Equal("11", Sent.Last());
         Assert.True(BloodFrameControl.Instance.IsHitted);
         Assert.Equal(Vector3.one, Scale("BloodFrame"));
         Assert.Equal(5, Wild.Length);
+        Assert.False(all.Except(Wild).Single().IsAttacking);  // back in the pool, it attacks no more
         Assert.Contains(Wild, b => b.IsAttacking && b.skinnedMeshRenderer.material.mainTexture.name == "attack");
         Type("wait 1.1");
         Assert.False(BloodFrameControl.Instance.IsHitted);

@@ -69,7 +69,7 @@ public class ChooseAndDrag : MonoBehaviour,IDragHandler,IBeginDragHandler,IEndDr
     public void OnEndDrag(PointerEventData eventData) {                 //用户拖动结束 执行的动作 
         if (NowChooseTool.Contains("Banana")) {
             if (Vector2.Distance(rectTransform.anchoredPosition, StartPoint) > 100) {
-                Vector3 DistanceDir = new Vector3(Input.mousePosition.x - StartPoint.x, Input.mousePosition.y - StartPoint.y, 0);
+                Vector3 DistanceDir = new Vector3(rectTransform.anchoredPosition.x - StartPoint.x, rectTransform.anchoredPosition.y - StartPoint.y, 0);
                 DistanceDir = DistanceDir.normalized;
                 CreateOneBanana(DistanceDir);
             }

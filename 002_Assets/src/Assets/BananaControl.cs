@@ -136,6 +136,7 @@ public class BananaControl : MonoBehaviour {
         Latitude = 0;
         Longitude = 0;
         ID = string.Empty;
+        IsAttacking = false;                                 //回到池里不再攻击
         ObjectPool.Instance.GetABanana = this;               //存进对象池
         if (IsUserBanana) {
             ObjectPool.Instance.BananThrow.Remove(this);

@@ -113,6 +113,7 @@ public class BananaCountManager : MonoBehaviour {
                     BananaIndex++;
            
                     RentalixGoble.bananaCount =Mathf.Max( 0,RentalixGoble.bananaCount-1);//自己本地也同样减少 扔下了一个香蕉
+                    GameData.Instance.SetStringDic("BananaCount", RentalixGoble.bananaCount.ToString());
                     if (RentalixGoble.bananaCount <= 0) {
                         IsBananaCanUse = false;
                     }

@@ -27,6 +27,7 @@ public class ObjectPool : MonoBehaviour
             {
                 GhostControl GC = InGameGhost[0];
                 InGameGhost.RemoveAt(0);
+                InGameGhost.Add(GC);                //仍在游戏中：放到最后，下次先复用更早的
                 return GC;
             }
             if (ListGhost.Count == 0)

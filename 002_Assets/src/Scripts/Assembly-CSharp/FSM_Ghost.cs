@@ -12,7 +12,7 @@ public class FSM_Ghost : MonoBehaviour {
 
     private List<string> ListActionName = new List<string>();
     private float ActionTime;         //当前动作时间
-    GhostAction NowAction = GhostAction.fly;    //当前动作
+    GhostAction NowAction = GhostAction.floatfly;    //当前动作
     private float _AimActionTime;    
     public float AimActionTime
     { get { return _AimActionTime; } set { _AimActionTime = value;} }
@@ -35,7 +35,7 @@ public class FSM_Ghost : MonoBehaviour {
             //记录NowAction持续的时间
             ActionTime += Time.deltaTime;
             //执行某个动作（动作不为空  且 满足一定条件）
-            if (NextAction != default(GhostAction))
+            if (NextAction != NowAction)
                 if (ChangableJuge())
                 {
                     GoNextAciton();

@@ -99,7 +99,7 @@ public class MyBagContorl : Bag {
                 Item ItemEnd = IC.NowItem;
                 Item ItemMouseIn = ItemControlMouseIn.NowItem;
 
-                if (ChangeItemInList(IC, ItemMouseIn) && ChangeItemInList(ItemControlMouseIn, ItemEnd))
+                if (ChangeItemInList(ItemControlMouseIn, ItemEnd) && ChangeItemInList(IC, ItemMouseIn))
                 {
                     NewPage();
                 }

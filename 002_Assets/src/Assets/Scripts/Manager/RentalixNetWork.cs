@@ -267,7 +267,7 @@ public class RentalixNetWork : MonoBehaviour
         //找到那个ID，然后删除那个GameObject.
 
         bool found = false;
-        for (int i = 0; i < ObjectPool.Instance.InGameGhost.Count; i++)
+        for (int i = ObjectPool.Instance.InGameGhost.Count - 1; i >= 0; i--)   //回收时会从列表中移除，所以倒着遍历
         {
             if (ObjectPool.Instance.InGameGhost[i].UserID == id)
             {
@@ -911,6 +911,7 @@ public class RentalixNetWork : MonoBehaviour
         try
         {
             MyGhostUIControl.Instance.ShowMessage(int.Parse(ShowType));
+            MyGhostUIControl.Instance.IsZeroToOne = true;
         }
         catch (Exception ex)
         {
@@ -927,6 +928,7 @@ public class RentalixNetWork : MonoBehaviour
             {
                 Send1003(@"4007");
             });
+            MyGhostUIControl.Instance.IsZeroToOne = true;
         }
         catch (Exception ex)
         {
@@ -940,6 +942,7 @@ public class RentalixNetWork : MonoBehaviour
         try
         {
             MyGhostUIControl.Instance.ShowMessage(10);
+            MyGhostUIControl.Instance.IsZeroToOne = true;
         }
         catch (Exception ex)
         {

@@ -118,7 +118,7 @@ public class AndroidManager : MonoBehaviour {
     private bool IsPause;
     public void PauseOrStart()
     {
-        if(IsPause)
+        if(!IsPause)
         {
             Time.timeScale = 0;
         }
@@ -193,6 +193,11 @@ public class AndroidManager : MonoBehaviour {
     private void SetAndoridMoment(string momentId) {
         try
         {
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                IOS_Test.SendiOSMomentId(momentId);
+                return;
+            }
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             jo.Call("receiveUnityMomentId",momentId);
@@ -210,6 +215,11 @@ public class AndroidManager : MonoBehaviour {
         try
         {
             Debug.Log("===============向安卓/IOS发送了页面跳转信息：" + info + "====================");
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                IOS_Test.SendiOSPageInfo(info);
+                return;
+            }
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             jo.Call("receiveUnityJumpPage", info);
