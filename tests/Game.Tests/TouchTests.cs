@@ -96,12 +96,14 @@ public class TouchTests : TouchTest
         Assert.Matches("^GhostAnimi2[1-5]$", g.skinnedMeshRenderer.material.mainTexture.name);       // its angry face
         Type("wait 1.2");                                                                             // angry lasts 1.11 s
         Assert.Equal("floatfly", g.animator.currentStateName);
-        Type("wait 1.2");
         Random.InitState(2);
-        TapAt(g.transform.position);
+        TapAt(g.transform.position);                                                                  // at once: floatfly was shorter than cute
         Type("wait 0.2");
         Assert.Equal(("cute", "Shock01"), (g.animator.currentStateName, g.skinnedMeshRenderer.material.mainTexture.name));
-        Type("wait 1");                                                                               // cute lasts 1.06 s, then its face goes
+        TapAt(g.transform.position);                                                                  // refused while cute plays
+        Type("wait 0.2");
+        Assert.Equal("cute", g.animator.currentStateName);
+        Type("wait 0.8");                                                                             // cute lasts 1.06 s, then its face goes
         Assert.Equal(("floatfly", "Smile01"), (g.animator.currentStateName, g.skinnedMeshRenderer.material.mainTexture.name));
 
         Type("tap 540 300");

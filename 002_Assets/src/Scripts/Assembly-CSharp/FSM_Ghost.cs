@@ -82,6 +82,7 @@ public class FSM_Ghost : MonoBehaviour {
         animator.Play(NowAction.ToString());
 
 
+        ActionTime = AimActionTime;    //返回floatfly不受刚结束动作时间的限制
         SetNextAction(GhostAction.floatfly);
     }
     /// <summary>
