@@ -348,6 +348,8 @@ namespace UnityEngine
 
         // ---- scenes ----
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
+        internal static int SceneCount => scenes.Count;
+        internal static string SceneName(int index) => scenes[index].name;
         internal static AsyncOperation QueueLoad(int index)
         {
             var op = new AsyncOperation();
@@ -397,6 +399,9 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => Host.active;
         public static Scene GetSceneAt(int index)
             => index == 0 && sceneCount == 1 ? Host.active : throw new ArgumentException("Index " + index + " is out of range of loaded scenes");
+        // The registered scenes are the build settings' list; a scene not loaded gives an invalid Scene, as in Unity.
+        public static int sceneCountInBuildSettings => Host.SceneCount;
+        public static Scene GetSceneByBuildIndex(int buildIndex) => Host.SceneName(buildIndex) == Host.active.name ? Host.active : default;
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -406,5 +411,12 @@ namespace UnityEngine.SceneManagement
             Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
             return null;
         }
+    }
+
+    // A registered scene's asset path is Assets/<name>.unity.
+    public static class SceneUtility
+    {
+        public static string GetScenePathByBuildIndex(int buildIndex)
+            => buildIndex >= 0 && buildIndex < Host.SceneCount ? "Assets/" + Host.SceneName(buildIndex) + ".unity" : "";
     }
 }

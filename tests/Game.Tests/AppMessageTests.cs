@@ -209,6 +209,10 @@ public class AppMessageTests : GameTest
         Assert.Equal(new[] { "2", "5" }, Sent.Skip(Sent.Count - 2));
         Assert.Equal(Vector3.one, Find("NavigationPanel").transform.localScale);
         Assert.True(CompassControl.Instance.IsInvoke && CompassControl.Instance.IsNearBy);
+        App("1002#" + Users(260, 261));                     // the chosen ghost stays; 261 gets a new one
+        Type("wait 3");
+        Assert.Equal(new[] { "260", "251", "261" }, Ghosts.Select(g => g.UserID));
+        Assert.Same(Ghosts[1], ClickGhost.Instance.ChoseGhost);
         App("1006#999");
         Assert.Null(ClickGhost.Instance.ChoseGhost);
         Assert.Equal("6", Sent.Last());

@@ -54,6 +54,13 @@ public class BagStoreTests : GameTest
         Assert.Equal("null", from.NowItem.name);
         Assert.Equal(new[] { "9", "10" }, Sent);
         Assert.Equal(Vector3.zero, Find("DragImage").transform.localScale);
+
+        ItemControl dragged = Slots("InBagZoom")[7], passed = Slots("InBagZoom")[2];   // up over the slot above, out of the bag
+        (int, int) ids = (dragged.NowItem.ID, passed.NowItem.ID);
+        Assert.Same(dragged.gameObject, Find(dragged.name));
+        Type("drag " + dragged.name + " 0 500");
+        Assert.Equal(ids, (dragged.NowItem.ID, passed.NowItem.ID));
+        Assert.Equal(new[] { "9", "10", "9", "10" }, Sent);
     }
 
     [Fact]
@@ -111,7 +118,7 @@ public class BagStoreTests : GameTest
         Assert.Equal(pages + "/" + pages, page.text);
         count -= Slots("StoreContent").Count(s => s.name != "null"); // the last page was counted twice
         Assert.InRange(count, 30, 119);
-        Assert.Equal(count / 25 + 1, pages);
+        Assert.Equal((count - 1) / 25 + 1, pages);
         for (int i = 0; i <= pages; i++) Type("tap Button_StoreLastPage");
         Assert.Equal("1/" + pages, page.text);
         Type("tap Button_StoreClose");

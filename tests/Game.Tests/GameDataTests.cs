@@ -9,7 +9,8 @@ public class GameDataTests : GameTest
     {
         Start("Launch");
         string[] parts = GameData.Instance.SplitByString("head<END>x<START>a#1<END>\n<START>b#2<END>", "<START>");
-        Assert.Equal(new[] { "head", "a#1", "b#2<END>" }, parts);
+        Assert.Equal(new[] { "head", "a#1", "b#2" }, parts);
+        Assert.Equal(new[] { "", "a#1" }, GameData.Instance.SplitByString("<START>a#1<END>", "<START>"));   // no head: an empty one
         Assert.Throws<System.ArgumentOutOfRangeException>(() => GameData.Instance.SplitByString("no end<START>a", "<START>"));
     }
 
@@ -23,6 +24,18 @@ public class GameDataTests : GameTest
         Assert.Equal("10", GameData.Instance.GetString("EnergyPoint"));
         Assert.Equal(0, GameData.Instance.GetIntFromDic("NoSuchKey"));
         Assert.Contains("无此键值：NoSuchKey", Log);
+    }
+
+    [Fact]
+    public void SaveDataAndLoadDataKeepTheHighScoreInPlayerPrefs()
+    {
+        Start("Launch");
+        GameData.Instance.HightestScoreInShootGame = 40;
+        Type("AndroidManager SaveData");
+        Assert.Equal(40, PlayerPrefs.GetInt("HightestScoreInShootGame"));
+        PlayerPrefs.SetInt("HightestScoreInShootGame", 70);
+        Type("AndroidManager LoadData");
+        Assert.Equal(70, GameData.Instance.HightestScoreInShootGame);
     }
 
     [Fact]

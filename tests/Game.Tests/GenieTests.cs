@@ -39,6 +39,18 @@ public class GenieTests : GameTest
     }
 
     [Fact]
+    public void PlanePutAwayWhileRisingGoesDownAndRisesAgainForTheNextCall()
+    {
+        App("4001");
+        Type("wait 0.5", "MyGhost CloserMagicPlane", "wait 1.5");
+        Assert.Equal(Vector3.zero, Find("MagicPlane").transform.localScale);
+        Assert.False(MagicPlaneControl.Instance.IsInvoke);
+        App("4001");
+        Type("wait 1.2");
+        Assert.True(MyGhostControl.Instance.IsInvoke);
+    }
+
+    [Fact]
     public void AskingWhatToEatNamesAShopThenSaysGoodbye()
     {
         App("4002#1");

@@ -109,9 +109,10 @@ public class NetworkTests : GameTest, IDisposable
     public void Send1001AsksTheServerForTheToolList()
     {
         Start("Launch", 1);
+        RentalixNetWork.ServerUrl = "http://tools.example/LEVEMC";   // the server set now, not the one the banana count asks
         Type("AndroidManager Send1001");
         Assert.Contains("开始获取香蕉数量", Log);
-        Until(() => Server.Lines.Any(l => l.Contains("/rentalixWorld//rentalixWorld/getUserToolList.do [userId=9] -> 200")));
+        Until(() => Server.Lines.Any(l => l.Contains(" http://tools.example/LEVEMC/rentalixWorld/getUserToolList.do [userId=9] -> 200")));
     }
 
     [Fact]

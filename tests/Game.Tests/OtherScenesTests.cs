@@ -37,6 +37,15 @@ public class OtherScenesTests : GameTest
         Type("tap Button_No");
         Assert.Empty(Sent);
         Assert.Equal("GhostEdit", SceneManager.GetActiveScene().name);
+        string chained = null;                              // a box opened from a box's answer stays open with its own answers
+        MessageBoxControl.Instance.OpenMessageBox("1", null, () => MessageBoxControl.Instance.OpenMessageBox("2", null, () => chained = "no"));
+        Type("tap Button_No");
+        Assert.Equal(Vector3.one, Find("MessageBox").transform.localScale);
+        Type("tap Button_No");
+        MessageBoxControl.Instance.OpenMessageBox("3", () => MessageBoxControl.Instance.OpenMessageBox("4", () => chained += " yes"));
+        Type("tap Button_Yes", "tap Button_Yes");
+        Assert.Equal("no yes", chained);
+        Assert.Equal(Vector3.zero, Find("MessageBox").transform.localScale);
         Type("tap Button_Back", "tap Button_Yes", "wait 0.2");
         Assert.Equal("17", Sent.First());
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -178,17 +187,16 @@ public class OtherScenesTests : GameTest
     }
 
     [Fact]
-    public void ScenceControlersLoadsOnlyTheSceneItListedThenCallsBack()
+    public void ScenceControlersLoadsAnySceneOfTheBuildThenCallsBack()
     {
         Start("GhostEdit");
-        bool called = false;
-        ScenceControlers.Instance.LoadScene("Main", () => called = true);
-        Type("wait 0.1");
-        Assert.Contains("无此场景：Main", Log);
+        Type("AndroidManager LoadScene NoSuchScene", "wait 0.1");
+        Assert.Contains("无此场景：NoSuchScene", Log);
         Assert.Equal("GhostEdit", SceneManager.GetActiveScene().name);
-        GameObject ghost = Find("EditorGhost");
-        ScenceControlers.Instance.LoadScene("GhostEdit", () => called = Find("EditorGhost") != ghost);
+        bool called = false;
+        ScenceControlers.Instance.LoadScene("Main", () => called = ClickGhost.Instance != null);   // not loaded when the game started
         Type("wait 0.1");
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.True(called);
     }
 

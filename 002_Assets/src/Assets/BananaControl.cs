@@ -45,7 +45,7 @@ public class BananaControl : MonoBehaviour {
         }
 
         set {
-           if(texture!=null)
+           if(value!=null)
                 skinnedMeshRenderer.material.mainTexture = value;
         }
     }

@@ -67,7 +67,7 @@ public class OneToolImageControl : MonoBehaviour {
      /// 隐藏本张图片
      /// </summary>
     public void CloseThisImage() {
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         transform.localScale = Vector3.zero;                       //大小变为0
     }
 

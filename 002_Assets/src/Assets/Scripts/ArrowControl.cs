@@ -8,7 +8,7 @@ public class ArrowControl : Weapon
         transform.localScale = UnityEngine.Vector3.zero;
         transform.SetParent(ObjectPool.Instance.transform);
         transform.localPosition = UnityEngine.Vector3.zero;
-        transform.localRotation = new UnityEngine.Quaternion(0, 0, 0, 0);
+        transform.localRotation = UnityEngine.Quaternion.identity;
         ObjectPool.Instance.GetAArrow = this;
     }
 
@@ -17,7 +17,7 @@ public class ArrowControl : Weapon
         transform.localScale = UnityEngine.Vector3.one;
         transform.SetParent(BowArrow.Instance.Arrow.transform);
         transform.localPosition = UnityEngine.Vector3.zero;
-        transform.localRotation = new UnityEngine.Quaternion(0, 0, 0, 0);
+        transform.localRotation = UnityEngine.Quaternion.identity;
         transform.SetParent(null);
         rigidbody.isKinematic = false;
     }

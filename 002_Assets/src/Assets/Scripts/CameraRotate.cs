@@ -136,7 +136,7 @@ public class CameraRotate : MonoBehaviour
         {
             avg += ary[i];
         }
-       int va= (int)(avg * 100);
+       int va= (int)(avg / ary.Length * 100);
        if (Mathf.Abs(va)<=1)
        {
            va = 0;

@@ -14,7 +14,7 @@ public abstract class Enemy: MonoBehaviour
             else
             {            
                 InvokeTime = 0;
-                AfterInvoke();
+                NoInvoke();
             }
             _IsInvoke = value;
         }

@@ -80,6 +80,7 @@ public class EyeMaskControl : MonoBehaviour {
         if (TempHigh == 0)
         {
             IsStartOpenEye = false;
+            _IsOpen = true;
         }
     }
 
@@ -95,6 +96,7 @@ public class EyeMaskControl : MonoBehaviour {
         if (TempHigh == ScreenH)
         {
             IsStartCloseEye = false;
+            _IsOpen = false;
             if (AfterClosedEyes != null)
             {
                 AfterClosedEyes.Invoke();
@@ -106,6 +108,7 @@ public class EyeMaskControl : MonoBehaviour {
     public void OpenEye()
     {
         IsStartOpenEye = true;
+        IsStartCloseEye = false;
         TempAlpha = 1;
         TempHigh = ScreenH;
         IsOpen = false;

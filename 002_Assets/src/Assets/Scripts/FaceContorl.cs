@@ -37,6 +37,11 @@ public class FaceContorl : MonoBehaviour
         {
             switch (NowFace)
             {
+                case AllFaceName.普通:
+
+                    NormalMethod();
+
+                    break;
                 case AllFaceName.说话:
                     
                     SpeakMethod();

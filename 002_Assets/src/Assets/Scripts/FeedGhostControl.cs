@@ -128,7 +128,7 @@ public class FeedGhostControl : MonoBehaviour
         GetATrap = TC;
     }
 
-    FlowerControl GetAFlower
+    public FlowerControl GetAFlower
     {
         get
         {

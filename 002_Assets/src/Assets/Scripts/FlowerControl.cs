@@ -109,6 +109,7 @@ public class FlowerControl : MonoBehaviour
         ListShaderControler[0].AfterDisAppear = delegate ()
         {
             IsInvoke = false;
+            FeedGhostControl.Instance.GetAFlower = this;   //用完放回花的对象池
             FeedGhostControl.Instance.FlowerBtn.interactable = FeedGhostControl.Instance.EnergyPoitn > 0 ? true : false;
             ClickGhost.Instance.NeedChooseGhost = true;
         };

@@ -205,7 +205,7 @@ public class GameData : MonoBehaviour {
     {
         if (PlayerPrefs.HasKey("HightestScoreInShootGame"))
         {
-            PlayerPrefs.GetInt("HightestScoreInShootGame");
+            HightestScoreInShootGame = PlayerPrefs.GetInt("HightestScoreInShootGame");
         }
     }
   /// <summary>
@@ -304,8 +304,11 @@ public class GameData : MonoBehaviour {
         {
                if (IsStartWith(FullStr, SplitStr, i))
                {
-                    //剪切后存储列表
-                   TempString = TempString.Substring(0, TempString.IndexOf("<END>"));
+                    //剪切后存储列表（文本以开始字符串开头时，前面是空的一段）
+                   if (TempString != string.Empty)
+                   {
+                       TempString = TempString.Substring(0, TempString.IndexOf("<END>"));
+                   }
                    ListStringList.Add(TempString);
                    
                    //开始下一个
@@ -324,6 +327,11 @@ public class GameData : MonoBehaviour {
 
         if (TempString != string.Empty) 
         {
+            //最后一段同样剪掉结束字符串
+            if (TempString.Contains("<END>"))
+            {
+                TempString = TempString.Substring(0, TempString.IndexOf("<END>"));
+            }
             ListStringList.Add(TempString);
         }
 

@@ -36,8 +36,13 @@ public class GhostSpeak : MonoBehaviour
         {
             WWW Download = new WWW(path); 
             yield return Download;
+            if (Download.error != null)
+            {
+                Debug.Log(Download.error);
+                yield break;
+            }
             AC = Download.audioClip;
-            DicDownloadAudioClip.Add(path,AC);
+            DicDownloadAudioClip[path] = AC;
         }
         audioSource.clip = AC;
         audioSource.Play();

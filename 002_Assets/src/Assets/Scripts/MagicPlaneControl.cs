@@ -16,10 +16,12 @@ public class MagicPlaneControl : MonoBehaviour
             if (value)
             {
                 IsStartScale = true;
+                IsEndScale = false;
                 _IsInvoke = value;
             }
             else
             {
+                IsStartScale = false;
                 IsEndScale = true;
             }
         }

@@ -47,18 +47,20 @@ public class MessageBoxControl : MonoBehaviour {
         IsInvoke = false;
         if (AfterClickYesBtn!=null)
         {
-            AfterClickYesBtn.Invoke();
+            CallBack Yes = AfterClickYesBtn;    //先清空，回调里可能又打开了新的确认框
             AfterClickYesBtn = null;
+            Yes.Invoke();
         }
     }
     private void AfterNo()
     {
+        IsInvoke = false;
         if (AfterClickNoBtn != null)
         {
-            AfterClickNoBtn.Invoke();
+            CallBack No = AfterClickNoBtn;      //先清空，回调里可能又打开了新的确认框
             AfterClickNoBtn = null;
+            No.Invoke();
         }
-        IsInvoke = false;
     }
     public void OpenMessageBox(string MessageStr,CallBack Ay=null,CallBack An=null)
     {

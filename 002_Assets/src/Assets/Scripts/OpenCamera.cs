@@ -120,6 +120,7 @@ public class OpenCamera : MonoBehaviour
                 WCT = new WebCamTexture(deviceName, Width, Heigh,30);
                 Mat.mainTexture = WCT;
                 WCT.Play();
+                _IsOpen = true;
                 RentalixNetWork.Instance.Send1003("20");
             }
         }

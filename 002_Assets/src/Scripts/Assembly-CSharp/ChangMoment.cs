@@ -33,7 +33,7 @@ public class ChangMoment : MonoBehaviour {
             if (www.error == null)
             {
                 imgMoment.texture = www.texture;
-                ObjectPool.Instance.DicAllDownloadTextures.Add(url, www.texture);
+                ObjectPool.Instance.DicAllDownloadTextures[url] = www.texture;
             }
             else {
                 Debug.Log(www.error);

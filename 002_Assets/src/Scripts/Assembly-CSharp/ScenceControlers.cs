@@ -43,9 +43,10 @@ public class ScenceControlers : MonoBehaviour {
     private void GetAllScene()
     {
         DicAllScene.Clear();
-        for (int i = 0; i < SceneManager.sceneCount; i++)
+        for (int i = 0; i < SceneManager.sceneCountInBuildSettings; i++)    //打包进来的所有场景，不只是已加载的
         {
-            DicAllScene.Add(SceneManager.GetSceneAt(i).name, SceneManager.GetSceneAt(i));
+            string SceneName = System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(i));
+            DicAllScene.Add(SceneName, SceneManager.GetSceneByBuildIndex(i));
         }
         Debug.Log("总共加载场景数量：" + DicAllScene.Count);
     }
@@ -83,8 +84,8 @@ public class ScenceControlers : MonoBehaviour {
     /// <returns></returns>
     private IEnumerator ForLoadScene(string SceneName)
     {
-        SceneManager.LoadSceneAsync(SceneName);
-        yield return 0;
+        AsyncOperation Loading = SceneManager.LoadSceneAsync(SceneName);
+        yield return Loading;      //等场景加载完成再回调
         if(AfterLoad !=null)
         AfterLoad();
         AfterLoad = null;

@@ -111,7 +111,7 @@ public abstract class Store : MonoBehaviour
     {
         get
         {
-            return ListAllItems.Count / PerPageNumber + 1;
+            return (ListAllItems.Count - 1) / PerPageNumber + 1;
         }
     }
 

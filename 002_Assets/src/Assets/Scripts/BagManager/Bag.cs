@@ -29,7 +29,7 @@ public abstract class Bag:MonoBehaviour {
         }
         set
         {
-            value = Mathf.Max(1,Mathf.Min(value, (ListBagItems.Count / ListBagItemControlers.Count) + 1));
+            value = Mathf.Max(1,Mathf.Min(value, ((ListBagItems.Count - 1) / ListBagItemControlers.Count) + 1));
             if (_NowPage != value)
             {
                 _NowPage = value;

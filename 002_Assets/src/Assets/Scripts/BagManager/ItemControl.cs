@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDragHandler,IPointerEnterHandler
+public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDragHandler,IPointerEnterHandler,IPointerExitHandler
 {
     /// <summary>
     /// 是否已经从脚本获取到了组件
@@ -153,6 +153,19 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
         }
     }
 
+    private CallBackWithItem _AfterPointerExit;
+    public CallBackWithItem AfterPointerExit
+    {
+        set
+        {
+            _AfterPointerExit = value;
+        }
+        private get
+        {
+            return _AfterPointerExit;
+        }
+    }
+
 
     /// <summary>
     /// 实现拖拽开始事件
@@ -199,6 +212,18 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
         if (AfterPointerEnter != null)
         {
             AfterPointerEnter(this);
+        }
+    }
+
+    /// <summary>
+    /// 鼠标是否离开
+    /// </summary>
+    /// <param name="eventData"></param>
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        if (AfterPointerExit != null)
+        {
+            AfterPointerExit(this);
         }
     }
     #endregion

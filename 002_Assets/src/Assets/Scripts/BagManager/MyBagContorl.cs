@@ -75,6 +75,10 @@ public class MyBagContorl : Bag {
         IC.AfterPointerEnter = delegate (ItemControl it) {
             ItemControlMouseIn = it;
         };
+        //鼠标离开后不再算选中（拖到格子外面时不交换）
+        IC.AfterPointerExit = delegate (ItemControl it) {
+            ItemControlMouseIn = null;
+        };
         IC.AfterBeginDrag = delegate {
             //如果不是空则复制图片
             if (IC.NowItem.name!="null")
@@ -94,7 +98,7 @@ public class MyBagContorl : Bag {
 
         };
         IC.AfterEndDrag = delegate {
-            if (IC.NowItem.name != "null")
+            if (IC.NowItem.name != "null" && ItemControlMouseIn != null)
             {
                 Item ItemEnd = IC.NowItem;
                 Item ItemMouseIn = ItemControlMouseIn.NowItem;

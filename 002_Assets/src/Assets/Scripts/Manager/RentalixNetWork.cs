@@ -130,7 +130,7 @@ public class RentalixNetWork : MonoBehaviour
     IEnumerator ForSend1001()
     {
         Debug.Log("开始获取香蕉数量");
-        string url = @"http://server.example/LEVEMC/rentalixWorld//rentalixWorld/getUserToolList.do";
+        string url = ServerUrl + @"/rentalixWorld/getUserToolList.do";
         WWWForm wfrom = new WWWForm();
         wfrom.AddField(@"userId", RentalixGoble.userId);
         WWW MyWWW = new WWW(url, wfrom);
@@ -228,8 +228,7 @@ public class RentalixNetWork : MonoBehaviour
                 }
                 else
                 {
-                    NewGC = ObjectPool.Instance.GetAGhost;
-                    continue;
+                    NewGC = ObjectPool.Instance.GetAGhost;      //被点击的小鬼留着，此用户换一个新的小鬼
                 }
             }
             else
@@ -421,7 +420,7 @@ public class RentalixNetWork : MonoBehaviour
     //2005方法：设置游戏内游戏时间倍率
     public void Recive2005(string v)
     {
-        int value = int.Parse(v);
+        float value = float.Parse(v);
         Time.timeScale = value;
     }
 

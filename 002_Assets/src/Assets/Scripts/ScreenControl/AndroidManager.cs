@@ -137,8 +137,8 @@ public class AndroidManager : MonoBehaviour {
     {
         if (GetGPS.Instance.IsGetGPS && GetGPS.Instance.NeedGPS)
         {
-            double longitude = double.Parse(message.Split('*')[0]);
-            double latitude = double.Parse(message.Split('*')[1]);
+            double longitude = double.Parse(message.Split('*')[0], System.Globalization.CultureInfo.InvariantCulture);
+            double latitude = double.Parse(message.Split('*')[1], System.Globalization.CultureInfo.InvariantCulture);
             Debug.Log("获得经纬度：【" + longitude + "," + latitude + "】");
             GetGPS.Instance.ReciveLocation(longitude, latitude);
         }
