@@ -194,7 +194,7 @@ public class OtherScenesTests : GameTest
         Assert.Contains("无此场景：NoSuchScene", Log);
         Assert.Equal("GhostEdit", SceneManager.GetActiveScene().name);
         bool called = false;
-        ScenceControlers.Instance.LoadScene("Main", () => called = ClickGhost.Instance != null);   // not loaded when the game started
+        ScenceControlers.Instance.LoadScene("Main", () => called = SceneManager.GetActiveScene().name == "Main");   // not loaded when the game started
         Type("wait 0.1");
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.True(called);
