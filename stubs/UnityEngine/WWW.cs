@@ -28,7 +28,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         const string Offline = "Cannot connect: the phone is offline (no http_proxy set)";
         static readonly ConcurrentDictionary<(string, int), byte[]> cache = new ConcurrentDictionary<(string, int), byte[]>();
@@ -56,6 +56,8 @@ namespace UnityEngine
         public Texture2D texture { get { if (!done) return null; var t = new Texture2D(2, 2) { name = Path.GetFileName(PathOf(url)) }; t.LoadImage(result); return t; } }
         public AudioClip audioClip => done ? AudioClip.FromData(Path.GetFileName(PathOf(url)), result) : null;
         public override bool keepWaiting => !done;
+        // Lets go of the downloaded bytes; what was taken from them stays.
+        public void Dispose() => result = new byte[0];
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, new Dictionary<string, string>(form.headers)) { }

@@ -164,7 +164,9 @@ public class TouchTests : TouchTest
         Assert.Equal(("receiveUnityMomentId", near.ThisJson), (AndroidJavaObject.Calls.Last().method, (string)AndroidJavaObject.Calls.Last().args[0]));
         Assert.Contains("\"momentId\":2501", near.ThisJson);
         TapGhost(far);                                      // the near one flies off but stays about
-        Type("tap Button_Moment", "tap 540 300", "wait 2.1");
+        Type("tap Button_Moment");
+        Aim(-far.transform.position);                       // away from the ghosts, wherever they wander
+        Type("tap 540 960", "wait 2.1");
         Assert.Equal(new[] { near }, ObjectPool.Instance.InGameGhost);
         Assert.Equal("16", Sent.Last());
     }

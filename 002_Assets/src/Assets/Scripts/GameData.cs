@@ -238,6 +238,7 @@ public class GameData : MonoBehaviour {
         {
             Debug.Log("加载出错：" + www.error);
         }
+        www.Dispose();
     }
 
     

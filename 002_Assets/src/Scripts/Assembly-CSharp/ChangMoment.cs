@@ -38,6 +38,7 @@ public class ChangMoment : MonoBehaviour {
             else {
                 Debug.Log(www.error);
             }
+            www.Dispose();
         }
     }
 }

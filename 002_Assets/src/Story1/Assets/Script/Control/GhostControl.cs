@@ -47,6 +47,7 @@ public class GhostControl : MonoBehaviour {
 		}
 	}
 	float MoveTime;
+	float NextMoveTime = 6f;
 	public double Longtitude;
 	public double Latitude;
 	public int Distance;
@@ -205,9 +206,10 @@ public class GhostControl : MonoBehaviour {
 	void Move(){
 		MoveTime+=Time.deltaTime;
 		transform.position += transform.forward * Time.deltaTime * 0.5f;
-		if (MoveTime > Random.Range(6, 13)) {
+		if (MoveTime > NextMoveTime) {
 			NowDirection = GetNextPosition();
 			MoveTime = 0f;
+			NextMoveTime = Random.Range(6, 13);
 			SetSkinAlpha(0f);
 
 		}
