@@ -165,7 +165,7 @@ public class TouchTests : TouchTest
         Assert.Contains("\"momentId\":2501", near.ThisJson);
         TapGhost(far);                                      // the near one flies off but stays about
         Type("tap Button_Moment");
-        Aim(-far.transform.position);                       // away from the ghosts, wherever they wander
+        Aim(Camera.main.transform.position + Vector3.up);   // the sky: ghosts wander at most 5 m up, beside the camera
         Type("tap 540 960", "wait 2.1");
         Assert.Equal(new[] { near }, ObjectPool.Instance.InGameGhost);
         Assert.Equal("16", Sent.Last());
