@@ -11,7 +11,7 @@ public class BananaControl : MonoBehaviour {
     private bool _IsAttacking;                             //表示是否在攻击人类
     private bool _IsDeath;                                 //表示是否死亡
     private float DeathTime;                               //死亡时间
-    private float WaitToAttactTime;                        //等待攻击的时间
+    private float WaitToAttackTime;                        //等待攻击的时间
     public bool IsGetDeath;                                //表示是否死于意外
     private float LiveTime;                                // 生存时间
     public Animator animator;                              //表示控制模型动画的控制者
@@ -110,8 +110,8 @@ public class BananaControl : MonoBehaviour {
         }
 
         if (IsInvoke && !IsAttacking && !IsUserBanana&&IsStartAttack) {       //如果 可用 不是在攻击的状态并且不是自己的香蕉
-            WaitToAttactTime += Time.deltaTime;   //经过的时间增加
-            if (Random.Range(0, 10000) < WaitToAttactTime) {    //如果随机出来的值比经过的时间小就开始攻击
+            WaitToAttackTime += Time.deltaTime;   //经过的时间增加
+            if (Random.Range(0, 10000) < WaitToAttackTime) {    //如果随机出来的值比经过的时间小就开始攻击
                 IsAttacking = true;                             //更改状态  
             }
         }
@@ -154,6 +154,6 @@ public class BananaControl : MonoBehaviour {
     public void GoDeath() {                                  //执行死亡
         Debug.Log("执行香蕉死亡程序");
         IsDeath = true;
-        AndroidManager.getInstance().sendMobibleJumpPage("12");
+        AndroidManager.getInstance().sendMobileJumpPage("12");
     }
 }

@@ -33,10 +33,10 @@ public class BananaCountManager : MonoBehaviour {
     }
 
     void Start () {                                              //初始设置香蕉不可用
-        BananaDisabne();
+        BananaDisable();
 	}
 
-    public void BananaDisabne() {                                //不可用
+    public void BananaDisable() {                                //不可用
         IsBananaCanUse = false;  
     }
 
@@ -57,10 +57,10 @@ public class BananaCountManager : MonoBehaviour {
     /// <returns></returns>
     public IEnumerator getBananaCount() {
         string url = ServerUrl + "rentalixWorld/getUserToolList.do";  //发送请求
-        WWWForm wfrom = new WWWForm();                            //发送请求
-        wfrom.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);
-        wfrom.AddField("userId", RentalixGoble.userId);
-        WWW www = new WWW(url, wfrom);                            //等待
+        WWWForm wform = new WWWForm();                            //发送请求
+        wform.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);
+        wform.AddField("userId", RentalixGoble.userId);
+        WWW www = new WWW(url, wform);                            //等待
         yield return www;                                         
         if (www.error==null) {                                    //请求成功
             JsonData jsData = JsonMapper.ToObject(www.text);      //字符串转为解析到对象
@@ -76,7 +76,7 @@ public class BananaCountManager : MonoBehaviour {
             RentalixGoble.bananaCount = babanaArry.Count;             //将香蕉的数量进行保存
             GameData.Instance.SetStringDic("BananaCount", RentalixGoble.bananaCount.ToString());
             if (RentalixGoble.bananaCount <= 0) {                     //对是否可用进行判断
-                BananaDisabne();
+                BananaDisable();
             } else {
                 BananaEnable();
             }
@@ -86,7 +86,7 @@ public class BananaCountManager : MonoBehaviour {
     }
     
     public void ThrowOneBanana() {                                //启动协程 扔下了一个香蕉
-        AndroidManager.getInstance().sendMobibleJumpPage("7");
+        AndroidManager.getInstance().sendMobileJumpPage("7");
         StartCoroutine(throwBanana());
     }
 
@@ -100,12 +100,12 @@ public class BananaCountManager : MonoBehaviour {
                 BananaIndex = 0;
         
             string url =ServerUrl+"rentalixWorld/userUseTools.do";   //发送请求 对服务器保存的香蕉的数量进行减少 
-            WWWForm wfrom = new WWWForm();
-            wfrom.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);
-            wfrom.AddField("userId",RentalixGoble.userId);
-            wfrom.AddField("itemId", bananaArry[BananaIndex].itemid.ToString());
-            wfrom.AddField("skillRange", int.Parse(bananaArry[BananaIndex].skillRange));
-            WWW www = new WWW(url, wfrom);
+            WWWForm wform = new WWWForm();
+            wform.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);
+            wform.AddField("userId",RentalixGoble.userId);
+            wform.AddField("itemId", bananaArry[BananaIndex].itemid.ToString());
+            wform.AddField("skillRange", int.Parse(bananaArry[BananaIndex].skillRange));
+            WWW www = new WWW(url, wform);
             yield return www;
             if (www.error==null) {
                 JsonData jsData = JsonMapper.ToObject(www.text);//解析
@@ -126,7 +126,7 @@ public class BananaCountManager : MonoBehaviour {
         }
     }
     
-    public IEnumerator retudceaBanana(string itemId) {           //服务器中减少一个香蕉
+    public IEnumerator reduceABanana(string itemId) {           //服务器中减少一个香蕉
        string url = ServerUrl + "rentalixWorld/modifyToolsCount.do";  //发送请求
        WWWForm wform = new WWWForm();
        wform.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);
@@ -138,7 +138,7 @@ public class BananaCountManager : MonoBehaviour {
             Debug.Log("服务器减少一个香蕉的方法执行成功");
             Debug.Log(www.text);
             if (RentalixGoble.bananaCount <= 0) {
-                BananaDisabne();
+                BananaDisable();
         }
     }else {
             Debug.Log("扔香蕉到服务器失败" + www.error);

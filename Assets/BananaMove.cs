@@ -102,7 +102,7 @@ public class BananaMove : MonoBehaviour {
                 BloodFrameControl.Instance.IsHitted = true;
                 ThrowTime = 0;
                 bananaControl.IsInvoke = false;
-                AndroidManager.getInstance().sendMobibleJumpPage("11");
+                AndroidManager.getInstance().sendMobileJumpPage("11");
             }
         }
     }

@@ -25,10 +25,10 @@ public class BowArrow : MonoBehaviour
     public static BowArrow Instance;
     public GameObject Bow;
     public GameObject Arrow;
-    bool _IsClodDown = true;
-    public bool IsClodDown
+    bool _IsCoolDown = true;
+    public bool IsCoolDown
     {
-        get { return _IsClodDown; }
+        get { return _IsCoolDown; }
         set
         {
             if (value)
@@ -40,14 +40,14 @@ public class BowArrow : MonoBehaviour
             {
                 Arrow.transform.localScale = Vector3.zero;
             }
-            _IsClodDown = value;
+            _IsCoolDown = value;
         }
     }
-    float _ClodDownTime = 1;
-    public float ClodDownTime
+    float _CoolDownTime = 1;
+    public float CoolDownTime
     {
-        get { return _ClodDownTime; }
-        set { _ClodDownTime = value; }
+        get { return _CoolDownTime; }
+        set { _CoolDownTime = value; }
     }
     float InCDTime;
     public bool CanShoot = true;
@@ -62,7 +62,7 @@ public class BowArrow : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (IsInvoke && IsClodDown)
+        if (IsInvoke && IsCoolDown)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -71,7 +71,7 @@ public class BowArrow : MonoBehaviour
                     if (!ClickGhost.Instance.CheckGuiRaycastObjects())
                     {
                         Shoot();
-                        IsClodDown = false;
+                        IsCoolDown = false;
                     }
                 }
                 else
@@ -81,12 +81,12 @@ public class BowArrow : MonoBehaviour
 
             }
         }
-        if (!IsClodDown)
+        if (!IsCoolDown)
         {
             InCDTime += Time.deltaTime;
-            if (InCDTime >= ClodDownTime)
+            if (InCDTime >= CoolDownTime)
             {
-                IsClodDown = true;
+                IsCoolDown = true;
             }
         }
     }
@@ -96,8 +96,8 @@ public class BowArrow : MonoBehaviour
         ac.IsInvoke = true;
         if (ShootGhostGameControl.Instance.IsInvoke)
         {
-            FeedGhostControl.Instance.EnergyPoitn -= 1;
-            if (FeedGhostControl.Instance.EnergyPoitn == 0)
+            FeedGhostControl.Instance.EnergyPoint -= 1;
+            if (FeedGhostControl.Instance.EnergyPoint == 0)
             {
                 CanShoot = false;
             }

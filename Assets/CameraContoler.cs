@@ -35,7 +35,7 @@ public class CameraContoler : MonoBehaviour
             return _IsRightRotate;
         }
     }
-    bool IsForwad;
+    bool IsForward;
     bool IsBack;
     bool IsLeftMove;
     bool IsRightMove;
@@ -94,7 +94,7 @@ public class CameraContoler : MonoBehaviour
         {
             Camera.main.transform.parent.position += Camera.main.transform.right * Time.deltaTime * 2;
         }
-        if (IsForwad)
+        if (IsForward)
         {
             Camera.main.transform.parent.position += CubeBulider.Instance.NowForward * Time.deltaTime * 2;
         }
@@ -162,15 +162,15 @@ public class CameraContoler : MonoBehaviour
         }));
         ForwardBtn.SetAfterDown(new CallBack(() =>
         {
-            IsForwad = true;
+            IsForward = true;
         }));
         ForwardBtn.SetAfterUp(new CallBack(() =>
         {
-            IsForwad = false;
+            IsForward = false;
         }));
         ForwardBtn.SetAfterExit(new CallBack(() =>
         {
-            IsForwad = false;
+            IsForward = false;
         }));
         BackBtn.SetAfterDown(new CallBack(() =>
         {
@@ -285,7 +285,7 @@ public class CameraContoler : MonoBehaviour
     {
         IsRightRotate = false;
         IsLeftRotate = false;
-        IsForwad = false;
+        IsForward = false;
         IsBack = false;
         IsLeftMove = false;
         IsRightMove = false;

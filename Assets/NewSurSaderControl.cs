@@ -99,7 +99,7 @@ public class NewSurSaderControl : MonoBehaviour
         }
         else if (DisAppear)
         {
-            DisAppearMothod();
+            DisAppearMethod();
         }
     }
     void AppearMethod()
@@ -121,7 +121,7 @@ public class NewSurSaderControl : MonoBehaviour
             }
         }
     }
-    void DisAppearMothod()
+    void DisAppearMethod()
     {
         if (CutoffValue < MinValue)
         {

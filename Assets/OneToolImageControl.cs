@@ -7,7 +7,7 @@ public class OneToolImageControl : MonoBehaviour {
     private bool _IsDrag=false;
     private float PressTime = 0.25f;                                           //计时，超过0.5秒反转旋转方向
     private float RotateContent = 60;                                          //每秒旋转角度60度
-    private RectTransform rectTtransform;
+    private RectTransform rectTransform;
 
     public bool IsPressDown {
         get {
@@ -39,7 +39,7 @@ public class OneToolImageControl : MonoBehaviour {
     }
 
     private void Start () {
-        rectTtransform = GetComponent<RectTransform>(); // 获取图片自身的矩形变换
+        rectTransform = GetComponent<RectTransform>(); // 获取图片自身的矩形变换
     }
 	
 	private void Update () {
@@ -52,7 +52,7 @@ public class OneToolImageControl : MonoBehaviour {
                 PressTime = 0;
             }
             
-            rectTtransform.Rotate(0, 0, RotateContent * Time.deltaTime); //旋转
+            rectTransform.Rotate(0, 0, RotateContent * Time.deltaTime); //旋转
 
         }
         if (IsDrag) {                                                    //如果在拖动

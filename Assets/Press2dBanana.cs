@@ -81,7 +81,7 @@ public class Press2dBanana : MonoBehaviour,IPointerDownHandler {
     public void OpenUI5f() {
            UIControl.Instance.ControlAllToolsPanel(true);                    //开启工具栏
            ClickGhost.Instance.NeedChooseGhost = true;                       //显示展示的小鬼立牌
-           AndroidManager.getInstance().sendMobibleJumpPage("1");
+           AndroidManager.getInstance().sendMobileJumpPage("1");
     }
 
     public void CloserBananaImage() {                                        //关闭扔香蕉的图片

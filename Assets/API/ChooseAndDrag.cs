@@ -32,14 +32,14 @@ public class ChooseAndDrag : MonoBehaviour,IDragHandler,IBeginDragHandler,IEndDr
         screenV2 = new Vector2(Screen.width/2, Screen.height/2);         //初始化位置
     }
 
-    private bool IsDisappera;
+    private bool IsDisappear;
 
     private void Update() {
         if (appearTime <= 0) {
             OneTool.IsUp = true;
-            IsDisappera = false;
+            IsDisappear = false;
         }
-        if (appearTime >= 0&&IsDisappera) {
+        if (appearTime >= 0&&IsDisappear) {
             appearTime -= Time.deltaTime;
         }
     }
@@ -94,14 +94,14 @@ public class ChooseAndDrag : MonoBehaviour,IDragHandler,IBeginDragHandler,IEndDr
             OneTool.IsUp = false;
             ToolsPanel.anchoredPosition = screenV2 * 4 + Vector2.one * 1000;
             StartPoint = rectTransform.anchoredPosition;
-            AndroidManager.getInstance().sendMobibleJumpPage("9");
+            AndroidManager.getInstance().sendMobileJumpPage("9");
         }
         if (NowChooseTool.Contains("Bow")) {
             BowArrow.Instance.IsInvoke = true;
             CloseToolsBtnControl.Instance.IsInvoke = true;
             ToolsPanel.anchoredPosition = screenV2 + Vector2.one * 1000;
             StartPoint = rectTransform.anchoredPosition;
-            AndroidManager.getInstance().sendMobibleJumpPage("9");
+            AndroidManager.getInstance().sendMobileJumpPage("9");
             BananaControl.IsStartAttack = true;
         }
         if (NowChooseTool.Contains("GhostHome")) {
@@ -129,9 +129,9 @@ public class ChooseAndDrag : MonoBehaviour,IDragHandler,IBeginDragHandler,IEndDr
 
     public void OnPointerUp(PointerEventData eventData) {                        //当抬起时关闭图片，有一个消失的时间
         if (NowChooseTool.Contains("Banana")) {
-            IsDisappera = true;
+            IsDisappear = true;
         }
-        AndroidManager.getInstance().sendMobibleJumpPage("10");
+        AndroidManager.getInstance().sendMobileJumpPage("10");
         
     }
 

@@ -10,7 +10,7 @@ public class GhostAnimController : MonoBehaviour
     /// <summary>
     /// 播放Animator上的对应状态
     /// </summary>
-    public void playAnimiation(string animName)
+    public void playAnimation(string animName)
     {
         GetComponent<Animator>().Play(animName);
     }

@@ -8,17 +8,17 @@ public  class GhostGobleManager:MonoBehaviour
 {
     public GameObject ghostPrefabs;
     public nearByUser[] nearByUserInfo;
-    private static GhostGobleManager _ggMangaer;
+    private static GhostGobleManager _ggManager;
     public int ghostCount=0;
    private void Start()
     {
-        _ggMangaer =this;
+        _ggManager =this;
         nearByUserInfo = null;
         nearByUserInfo = new nearByUser[26];
     }
     public static GhostGobleManager _instance()
     {
-        return _ggMangaer;
+        return _ggManager;
     }
 
     //获得此刻图片连接
@@ -53,7 +53,7 @@ public  class GhostGobleManager:MonoBehaviour
             ghostPoolManager.getInstance().showGhost(index-ghostCount);
         }else if(index<ghostCount)
         {
-            ghostPoolManager.getInstance().hiedeGhost(ghostCount-index);
+            ghostPoolManager.getInstance().hideGhost(ghostCount-index);
         }
         ghostCount = index;
         Debug.Log(jd["nearByUser"].Count);

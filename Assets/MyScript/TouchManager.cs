@@ -31,7 +31,7 @@ public class TouchManager : MonoBehaviour {
         myGhostPanel.gameObject.SetActive(true);
 
         this.gameObject.SetActive(false);
-        AndroidManager.getInstance().sendMobibleJumpPage("3");
+        AndroidManager.getInstance().sendMobileJumpPage("3");
     }
 
 }

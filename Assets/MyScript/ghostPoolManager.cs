@@ -19,12 +19,12 @@ public  class ghostPoolManager :MonoBehaviour
         ghostArry1 = new GameObject[26];
         for(int i = 0; i < 26; ++i)
         {
-            GameObject goble =
+            GameObject ghost =
            (GameObject)GameObject.Instantiate(ghostPrefabs);
-            ghostArry1[i] = goble;
-          goble.gameObject.name = i.ToString();
+            ghostArry1[i] = ghost;
+          ghost.gameObject.name = i.ToString();
            int thSize = 2;
-            goble.transform.localScale = new Vector3(thSize, thSize, thSize);
+            ghost.transform.localScale = new Vector3(thSize, thSize, thSize);
             
         }
     }
@@ -48,7 +48,7 @@ public  class ghostPoolManager :MonoBehaviour
         }
     }
 
-    public void hiedeGhost(int count)
+    public void hideGhost(int count)
     {
 
         for (int i = showCount - 1; i > (showCount - 1 - count); --i)

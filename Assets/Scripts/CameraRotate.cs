@@ -4,18 +4,18 @@ public class CameraRotate : MonoBehaviour
 {
     public Transform AllTexts;
     private bool gyInfo;
-    private Gyroscope go;
+    private Gyroscope gyro;
     AccelerationEvent ae;
     float[] TwoX = new float[2];
-    float[] TowY = new float[2];
-    float[] TowZ = new float[2];
+    float[] TwoY = new float[2];
+    float[] TwoZ = new float[2];
 
     float[] AvgX = new float[10];
     float[] AvgY = new float[10];
     float[] AvgZ = new float[10];
 
     float GoTime;
-    int TowIndex;
+    int TwoIndex;
     int NowIndex;
     float NowX, NowY, NowZ;
     float Xv, Yv, Zv;
@@ -32,9 +32,9 @@ public class CameraRotate : MonoBehaviour
         //打开指南针
         Input.compass.enabled = true;
         //初始化陀螺仪
-        go = Input.gyro;
+        gyro = Input.gyro;
         //启动陀螺仪
-        go.enabled = true;
+        gyro.enabled = true;
     }
 
     void Update()
@@ -44,9 +44,9 @@ public class CameraRotate : MonoBehaviour
     private void GetMotion()
     {
         GoTime += Time.deltaTime;
-       float X= Input.acceleration.x - go.gravity.x;
-       float Y= Input.acceleration.y - go.gravity.y;
-       float Z= Input.acceleration.z - go.gravity.z;
+       float X= Input.acceleration.x - gyro.gravity.x;
+       float Y= Input.acceleration.y - gyro.gravity.y;
+       float Z= Input.acceleration.z - gyro.gravity.z;
        Xmove += Xv * Time.deltaTime * 100;
        Ymove += Yv * Time.deltaTime * 100;
        Zmove += Zv * Time.deltaTime * 100;
@@ -60,19 +60,19 @@ public class CameraRotate : MonoBehaviour
     /// </summary>
     private void CompareTwoFloat(float x,float y,float z)
     {
-        TwoX[TowIndex] = x;
-        TowY[TowIndex] = y;
-        TowZ[TowIndex] = z;
-        if (TowIndex==1)
+        TwoX[TwoIndex] = x;
+        TwoY[TwoIndex] = y;
+        TwoZ[TwoIndex] = z;
+        if (TwoIndex==1)
         {
-            GetAvgForV3(TwoX[1] - TwoX[0], TowY[1] - TowY[0], TowZ[1] - TowZ[0]);
+            GetAvgForV3(TwoX[1] - TwoX[0], TwoY[1] - TwoY[0], TwoZ[1] - TwoZ[0]);
             TwoX[0] = x;
-            TowY[0] = y;
-            TowZ[0] = z;
+            TwoY[0] = y;
+            TwoZ[0] = z;
         }
         else
         {
-            TowIndex = 1;
+            TwoIndex = 1;
         }
     }
 
@@ -84,7 +84,7 @@ public class CameraRotate : MonoBehaviour
     {
         if (gyInfo)
         {
-            Vector3 TempV = go.attitude.eulerAngles;
+            Vector3 TempV = gyro.attitude.eulerAngles;
             TempV = new Vector3(-TempV.x, -TempV.y, TempV.z);
             transform.eulerAngles= TempV;
             transform.Rotate(Vector3.right * 90, Space.World);

@@ -46,7 +46,7 @@ public class ClickGhost : MonoBehaviour {
             if (value == null)
             {
 				Debug.Log ("点击到空");
-				AndroidManager.getInstance ().sendMobibleJumpPage ("6");
+				AndroidManager.getInstance ().sendMobileJumpPage ("6");
                 UIControl.Instance.ControlToolsPanel(true);
                 UIControl.Instance.ControlCompassPanel(false);
                 UIControl.Instance.ControlAllToolsPanel(false);
@@ -56,7 +56,7 @@ public class ClickGhost : MonoBehaviour {
                 if (value == ChoseGhost)
                 {
                     Debug.Log("再次点击小鬼");
-                    AfterDoubelClick();
+                    AfterDoubleClick();
                 }
                 else
                 {
@@ -199,7 +199,7 @@ public class ClickGhost : MonoBehaviour {
 
         //切换全屏
         UIControl.Instance.ControlToolsPanel(false);
-		AndroidManager.getInstance ().sendMobibleJumpPage ("2");
+		AndroidManager.getInstance ().sendMobileJumpPage ("2");
         UIControl.Instance.ControlAllToolsPanel(false);
         UIControl.Instance.ControlCompassPanel(true);
 
@@ -207,13 +207,13 @@ public class ClickGhost : MonoBehaviour {
 
         RentalixGoble.currentShowGhostName = null;
 
-        CompassControl.Instance.AimDri = GetGPS.Instance.GetUnityWorldPosiontByTrapeze(ghost.Longtitude, ghost.Latitude) - GetGPS.Instance.transform.position;
+        CompassControl.Instance.AimDri = GetGPS.Instance.GetUnityWorldPositionByTrapeze(ghost.Longtitude, ghost.Latitude) - GetGPS.Instance.transform.position;
 
         ChangMoment.getInstance().ChangImg(ghost.ImageURL);
         ThisMomentID = ghost.ThisMomentID;
         ThisJson = ghost.ThisJson;
 
-		AndroidManager.getInstance ().sendMobibleJumpPage ("5");
+		AndroidManager.getInstance ().sendMobileJumpPage ("5");
     }
 
     public void ClickToiOSMoment()
@@ -231,7 +231,7 @@ public class ClickGhost : MonoBehaviour {
     /// <summary>
     /// 点击到已经点击的小鬼：如果小鬼已经在摄像头前面，那么开始Playing，否则飞到摄像头前面
     /// </summary>
-    void AfterDoubelClick()
+    void AfterDoubleClick()
     {
         if (ChoseGhost.IsFrontOfUser)
         {

@@ -76,7 +76,7 @@ public class DialogueControler : MonoBehaviour, IPointerClickHandler
         string[] DLK=new string[3];
         for (int i = 0; i < DL.Length; i++)
         {
-            DLK= SplitDialuge(DL[i]);
+            DLK= SplitDialogue(DL[i]);
             int tempKey = int.Parse(DLK[0]);
             DicDialogueHeadName.Add(tempKey, DLK[1]);
             DicDialogueString.Add(tempKey, DLK[2]);
@@ -93,7 +93,7 @@ public class DialogueControler : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// 对话文本读取
     /// </summary>
-    public string[] SplitDialuge(string str) 
+    public string[] SplitDialogue(string str) 
     {
         string[] DLK = new string[3];
         string TempStr = string.Empty;

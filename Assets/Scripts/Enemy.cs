@@ -55,11 +55,11 @@ public abstract class Enemy: MonoBehaviour
         {
             if (value)
             {
-                BeforeAttacke();
+                BeforeAttack();
             }
             else
             {                
-                AfterAttacke();
+                AfterAttack();
                 AttackTime = 0;
             }
             _IsAttack = value;
@@ -78,7 +78,7 @@ public abstract class Enemy: MonoBehaviour
         set {
             if (value < _LifePoint)
             {
-                LifePiontLose();
+                LifePointLose();
             }
             if (value <= 0)
             {
@@ -157,9 +157,9 @@ public abstract class Enemy: MonoBehaviour
     protected abstract void BeforeMove();
     protected abstract void Move();
     protected abstract void AfterMove();
-    protected abstract void BeforeAttacke();
+    protected abstract void BeforeAttack();
     protected abstract void Attack();
-    protected abstract void AfterAttacke();
-    protected abstract void LifePiontLose();
+    protected abstract void AfterAttack();
+    protected abstract void LifePointLose();
     protected abstract void LifePointIsZero();
 }

@@ -38,7 +38,7 @@ public class FSM_Ghost : MonoBehaviour {
             if (NextAction != NowAction)
                 if (ChangableJuge())
                 {
-                    GoNextAciton();
+                    GoNextAction();
                     ActionTime = 0;
                 }
         }
@@ -66,7 +66,7 @@ public class FSM_Ghost : MonoBehaviour {
     /// <summary>
     /// 执行下一动作
     /// </summary>
-    private void GoNextAciton()
+    private void GoNextAction()
     {
         
         if (AfterAction != null)

@@ -17,8 +17,8 @@ public class FeedGhostControl : MonoBehaviour
             if (value)
             {
                 transform.localScale = Vector3.one;
-                FlowerBtn.interactable = EnergyPoitn > 0 ? true : false;
-                CatchBtn.interactable = EnergyPoitn > 0 ? true : false;
+                FlowerBtn.interactable = EnergyPoint > 0 ? true : false;
+                CatchBtn.interactable = EnergyPoint > 0 ? true : false;
                 GameData.Instance.SetStringDic("CharmPoint", ClickGhost.Instance.ChoseGhost.CharmPoint.ToString());
             }
             else
@@ -38,7 +38,7 @@ public class FeedGhostControl : MonoBehaviour
     List<TrapControl> ListTraps = new List<TrapControl>();
     private TrapControl TC;
 
-    public int EnergyPoitn
+    public int EnergyPoint
     {
         get { return GameData.Instance.GetIntFromDic("EnergyPoint"); }
         set

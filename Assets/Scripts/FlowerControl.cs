@@ -68,7 +68,7 @@ public class FlowerControl : MonoBehaviour
     {
         if (NeedMove)
         {
-            MoveMehod();
+            MoveMethod();
         }
     }
 
@@ -90,7 +90,7 @@ public class FlowerControl : MonoBehaviour
         StartPosition = transform.position;
     }
 
-    private void MoveMehod()
+    private void MoveMethod()
     {
         transform.position += MoveDri * MoveSpeed * Time.deltaTime;
         if (Vector3.Distance(transform.position, StartPosition) > MoveDistance)
@@ -100,7 +100,7 @@ public class FlowerControl : MonoBehaviour
             GameData.Instance.SetStringDic("CharmPoint", (GameData.Instance.GetIntFromDic("CharmPoint") + 1).ToString());
             ClickGhost.Instance.ChoseGhost.CharmPoint++;
             CenterMessageControl.Instance.ShowCenterMessage("送花成功，魅力+1！");
-            FeedGhostControl.Instance.EnergyPoitn--;
+            FeedGhostControl.Instance.EnergyPoint--;
         }
     }
 
@@ -110,7 +110,7 @@ public class FlowerControl : MonoBehaviour
         {
             IsInvoke = false;
             FeedGhostControl.Instance.GetAFlower = this;   //用完放回花的对象池
-            FeedGhostControl.Instance.FlowerBtn.interactable = FeedGhostControl.Instance.EnergyPoitn > 0 ? true : false;
+            FeedGhostControl.Instance.FlowerBtn.interactable = FeedGhostControl.Instance.EnergyPoint > 0 ? true : false;
             ClickGhost.Instance.NeedChooseGhost = true;
         };
         IsDisAppear = true;

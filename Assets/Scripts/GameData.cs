@@ -20,9 +20,9 @@ public class GameData : MonoBehaviour {
 
     private Dictionary<string, string> DicAllStringData = new Dictionary<string, string>();
 
-    private Dictionary<string, Text> _DIcAllText=new Dictionary<string,Text>();
-    Dictionary<string, Text> DIcAllText { get { return _DIcAllText; } set {
-        _DIcAllText = value;
+    private Dictionary<string, Text> _DicAllText=new Dictionary<string,Text>();
+    Dictionary<string, Text> DicAllText { get { return _DicAllText; } set {
+        _DicAllText = value;
     } }
 
     public bool IsStartedGame; 
@@ -62,15 +62,15 @@ public class GameData : MonoBehaviour {
     #endregion
     private GameType _NowGame;
     internal GameType NowGame { get { return _NowGame; } set { _NowGame = value; } }
-    int _TartgetFPS=60;
+    int _TargetFPS=60;
 
     public bool IsNeedScaleTargetFrameRoteWhenLoseFocus;
     public int LowTargetFrameRote = 4;
-    public int TartgetFPS { get {
-        return _TartgetFPS;
+    public int TargetFPS { get {
+        return _TargetFPS;
     } 
         set {
-        _TartgetFPS = value;
+        _TargetFPS = value;
         Application.targetFrameRate = value;
     } }
     
@@ -80,9 +80,9 @@ public class GameData : MonoBehaviour {
     #region 游戏初始化以及快速调用
     void Start()
     {
-        TartgetFPS = TartgetFPS;
+        TargetFPS = TargetFPS;
         GetTextFile();
-        GetFoodShot();
+        GetFoodShop();
         SetStringDic("EnergyPoint", "10");
     }
     void Update()
@@ -91,7 +91,7 @@ public class GameData : MonoBehaviour {
 
     void OnApplicationFocus(bool focus){
         if(focus){
-           TartgetFPS = TartgetFPS;
+           TargetFPS = TargetFPS;
         }
         else{
             if (IsNeedScaleTargetFrameRoteWhenLoseFocus)
@@ -108,7 +108,7 @@ public class GameData : MonoBehaviour {
         }
         else
         {
-            TartgetFPS = TartgetFPS;
+            TargetFPS = TargetFPS;
         }
     }
     #endregion
@@ -124,9 +124,9 @@ public class GameData : MonoBehaviour {
             DicAllStringData.Add(key, value);
         }
 
-        if (DIcAllText.ContainsKey(key)) 
+        if (DicAllText.ContainsKey(key)) 
         {
-            DIcAllText[key].text = value;     
+            DicAllText[key].text = value;     
         }
     }
 
@@ -134,13 +134,13 @@ public class GameData : MonoBehaviour {
     {
         string TextName=text.name;
 
-        if (!DIcAllText.ContainsKey(TextName))
+        if (!DicAllText.ContainsKey(TextName))
         {
-            DIcAllText.Add(TextName,text);
+            DicAllText.Add(TextName,text);
         }
         else
         {
-            DIcAllText[TextName] = text;
+            DicAllText[TextName] = text;
         }
 
         if (DicAllStringData.ContainsKey(TextName))
@@ -216,7 +216,7 @@ public class GameData : MonoBehaviour {
         string JarPath = "jar:file:///" + Application.dataPath + "!/assets/Dialogue.txt";
         StartCoroutine(DownloadTextFile(JarPath, GhostDialogue));
     }
-    private void GetFoodShot()
+    private void GetFoodShop()
     {
         string JarPath = "jar:file:///" + Application.dataPath + "!/assets/FoodShop.txt";
         StartCoroutine(DownloadTextFile(JarPath, SetNearFoodShop));
@@ -267,14 +267,14 @@ public class GameData : MonoBehaviour {
     {
         //分割看看
         const string NearbyFoodShop = "NearbyFoodShop";
-        int TempCunt=0;
-        for (TempCunt= 0; TempCunt < Strs.Length; TempCunt++)
+        int TempCount=0;
+        for (TempCount= 0; TempCount < Strs.Length; TempCount++)
         {
-            string[] Info = Strs[TempCunt].Split(new char[] { '#' });
+            string[] Info = Strs[TempCount].Split(new char[] { '#' });
             if (Info.Length == 2)
             {
-                string NameKey = NearbyFoodShop + TempCunt + "Name";
-                string LocationKey = NearbyFoodShop + TempCunt + "Location";
+                string NameKey = NearbyFoodShop + TempCount + "Name";
+                string LocationKey = NearbyFoodShop + TempCount + "Location";
                 if (DicAllStringData.ContainsKey(NameKey))
                 {
                     DicAllStringData[NameKey] = Info[0];
@@ -289,11 +289,11 @@ public class GameData : MonoBehaviour {
         }
         if (DicAllStringData.ContainsKey("NearByFoodShopCount"))
         {
-            DicAllStringData["NearByFoodShopCount"] = TempCunt.ToString();
+            DicAllStringData["NearByFoodShopCount"] = TempCount.ToString();
         }
         else
         {
-            DicAllStringData.Add("NearByFoodShopCount", TempCunt.ToString());
+            DicAllStringData.Add("NearByFoodShopCount", TempCount.ToString());
         }
     }
 

@@ -50,7 +50,7 @@ public class GetGPS : MonoBehaviour {
         //角色跟随当前位置移动(高度不变)
         if (NeedMoveByGPS && HasLocation)
         {
-            Vector3 p = GetUnityWorldPosiontByTrapeze(Longitude, Latitude);
+            Vector3 p = GetUnityWorldPositionByTrapeze(Longitude, Latitude);
             transform.position = new Vector3(p.x, transform.position.y, p.z);
         }
     }
@@ -70,7 +70,7 @@ public class GetGPS : MonoBehaviour {
     }
 
     //经纬度转Unity世界坐标(等距矩形/梯形近似)：x向东，z向北，y为0，单位米，原点为第一次收到的位置
-    public Vector3 GetUnityWorldPosiontByTrapeze(double longitude, double latitude)
+    public Vector3 GetUnityWorldPositionByTrapeze(double longitude, double latitude)
     {
         if (!HasOrigin)
         {

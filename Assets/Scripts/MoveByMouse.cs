@@ -6,7 +6,7 @@ public class MoveByMouse : MonoBehaviour, IDragHandler, IEventSystemHandler, IBe
     private CallBack AfterDrag;//结束拖动后的回调函数
     private CallBack BeforeDrag;//开始拖动前的回调
     public Vector2 StartMousePoint = Vector2.zero;//开始移动的时候的坐标
-    Vector3 ObjectStartPoiont = Vector3.zero;//鼠标开始移动的时候物体的坐标
+    Vector3 ObjectStartPoint = Vector3.zero;//鼠标开始移动的时候物体的坐标
 
     float DragContentX = 1, DragContentY = 1;//拖动时的系数
 
@@ -25,13 +25,13 @@ public class MoveByMouse : MonoBehaviour, IDragHandler, IEventSystemHandler, IBe
     {
         Vector3 V3 = eventData.position - StartMousePoint;//鼠标替在的位置
 
-        transform.position = ObjectStartPoiont + new Vector3(V3.x * DragContentX, V3.y * DragContentY, 0);
+        transform.position = ObjectStartPoint + new Vector3(V3.x * DragContentX, V3.y * DragContentY, 0);
     }
 
     public void OnBeginDrag(PointerEventData eventData)
     {
         StartMousePoint = eventData.position;
-        ObjectStartPoiont = transform.position;
+        ObjectStartPoint = transform.position;
         Debug.Log("初始坐标:" + StartMousePoint);
 
         //计算系数

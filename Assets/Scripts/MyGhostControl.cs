@@ -56,7 +56,7 @@ public class MyGhostControl : MonoBehaviour {
         
         Invoke("CloserMagicPlane", 3);
           
-        StartCoroutine(SwithUIState(1, 2));
+        StartCoroutine(SwitchUIState(1, 2));
     }
 
     /// <summary>
@@ -92,10 +92,10 @@ public class MyGhostControl : MonoBehaviour {
     /// </summary>
     /// <param name="WaitTime"></param>
     /// <param name="StateNumberf"></param>
-    private IEnumerator SwithUIState(int StateNumberf, float WaitTime)
+    private IEnumerator SwitchUIState(int StateNumberf, float WaitTime)
     {
         yield return new WaitForSeconds(WaitTime);
-        MyGhostUIControl.Instance.SwichTheState(StateNumberf);
+        MyGhostUIControl.Instance.SwitchTheState(StateNumberf);
         MyGhostUIControl.Instance.AfterCancel = () => { MyGhostUIControl.Instance.ShowMessage(10); MyGhostUIControl.Instance.IsZeroToOne = true; };
     }
 }

@@ -110,7 +110,7 @@ public class MyGhostUIControl : MonoBehaviour
     /// 切换状态
     /// </summary>
     /// <param name="StateNumber"></param>
-    public void SwichTheState(int StateNumber)
+    public void SwitchTheState(int StateNumber)
     {
         ClickBtn.transform.localScale = Vector3.one;
         MineInput.transform.localScale = Vector3.zero;
@@ -131,7 +131,7 @@ public class MyGhostUIControl : MonoBehaviour
     /// 询问的时候的方法
     /// </summary>
     /// <param name="StateMessage"></param>
-    public void SwichTheState(string StateMessage)
+    public void SwitchTheState(string StateMessage)
     {
         ClickBtn.transform.localScale = Vector3.one;
         MineInput.transform.localScale = Vector3.zero;
@@ -157,7 +157,7 @@ public class MyGhostUIControl : MonoBehaviour
     /// 有选择的切换状态
     /// </summary>
     /// <param name="StateMessage"></param>
-    public void SwichTheState(string StateMessage, CallBack AfterConfrim,CallBack _AfterCancel)
+    public void SwitchTheState(string StateMessage, CallBack AfterConfirm,CallBack _AfterCancel)
     {
         ClickBtn.transform.localScale = Vector3.one;
         MineInput.transform.localScale = Vector3.zero;
@@ -169,7 +169,7 @@ public class MyGhostUIControl : MonoBehaviour
         ButtonText.text = "确定";
         AfterClick = () =>
         {
-            AfterConfrim();
+            AfterConfirm();
         };
         AfterCancel = () =>
         {
@@ -237,7 +237,7 @@ public class MyGhostUIControl : MonoBehaviour
 
         MessageText.text = GameData.Instance.GetString("MyGhostUIMessage" + MessageNumber);
         AfterWhite = () => { 
-            StartCoroutine(StartOneToZere(3));
+            StartCoroutine(StartOneToZero(3));
             Invoke("AfterClick" + MessageNumber, 4f); };
 
         if (transform.localScale.x == 0 || TextImage.color.a != 1)
@@ -259,7 +259,7 @@ public class MyGhostUIControl : MonoBehaviour
 
         MessageText.text = Mes;
         AfterWhite = () => {
-            StartCoroutine(StartOneToZere(3));
+            StartCoroutine(StartOneToZero(3));
             StartCoroutine(WaitAndActive(4f,AfterShow)); };
 
         if (transform.localScale.x == 0 || TextImage.color.a != 1)
@@ -271,7 +271,7 @@ public class MyGhostUIControl : MonoBehaviour
     /// </summary>
     /// <param name="time"></param>
     /// <returns></returns>
-    private IEnumerator StartOneToZere(float time)
+    private IEnumerator StartOneToZero(float time)
     {
         yield return new WaitForSeconds(time);
         IsOneToZero = true;
@@ -306,7 +306,7 @@ public class MyGhostUIControl : MonoBehaviour
         }
         else if (InputVal.Contains("吃什么"))
         {
-            SwichTheState(GetAFoodShop, () => {
+            SwitchTheState(GetAFoodShop, () => {
 
                         AndroidManager.getInstance().GetMessageFromIOSorAndroid("4006#7");
                 IsZeroToOne = true;

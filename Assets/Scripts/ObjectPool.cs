@@ -151,7 +151,7 @@ public class ObjectPool : MonoBehaviour
             if (Vector3.Distance(InGameGhost[i].transform.position, Camera.main.transform.position) > 25)
             {
                 InGameGhost[i].StartPosition = Camera.main.transform.position;
-                InGameGhost[i].RandomAPositon();
+                InGameGhost[i].RandomAPosition();
             }
         }
     }

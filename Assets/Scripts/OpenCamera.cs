@@ -113,10 +113,10 @@ public class OpenCamera : MonoBehaviour
                 WCT.Stop();
             }
 
-            WebCamDevice[] cameraDivices = WebCamTexture.devices;
-            if (cameraDivices.Length > 0)
+            WebCamDevice[] cameraDevices = WebCamTexture.devices;
+            if (cameraDevices.Length > 0)
             {
-                string deviceName = cameraDivices[0].name;
+                string deviceName = cameraDevices[0].name;
                 WCT = new WebCamTexture(deviceName, Width, Heigh,30);
                 Mat.mainTexture = WCT;
                 WCT.Play();

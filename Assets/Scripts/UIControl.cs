@@ -20,12 +20,12 @@ public class UIControl : MonoBehaviour
         {
             ControlToolsPanel(false);
             ControlAllToolsPanel(true);
-            AndroidManager.getInstance().sendMobibleJumpPage("1");
+            AndroidManager.getInstance().sendMobileJumpPage("1");
         });
         CloseToolButton.onClick.AddListener(() =>
         {
             ControlAllToolsPanel(false);
-            AndroidManager.getInstance().sendMobibleJumpPage("2");
+            AndroidManager.getInstance().sendMobileJumpPage("2");
         });
         BananaCountManager.Instance.getBanaCount();
     }

@@ -16,7 +16,7 @@ public class myGhostCanvasExit : MonoBehaviour {
     public void ExitGhost()
     {
         Debug.Log("exit");
-        ghostObj.gameObject.GetComponent<GhostAnimController>().playAnimiation("flyOut");
+        ghostObj.gameObject.GetComponent<GhostAnimController>().playAnimation("flyOut");
         Invoke("ClosePanel",2.5f);
     }
 
@@ -25,6 +25,6 @@ public class myGhostCanvasExit : MonoBehaviour {
         myGhostpanenObj.gameObject.SetActive(false);
         mainPanelObj.gameObject.SetActive(true);
 
-        AndroidManager.getInstance().sendMobibleJumpPage("4");
+        AndroidManager.getInstance().sendMobileJumpPage("4");
     }
 }

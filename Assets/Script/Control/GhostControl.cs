@@ -238,7 +238,7 @@ public class GhostControl : MonoBehaviour {
 		transform.localScale=Vector3.one;
 	}
 
-	public void RandomAPositon(){
+	public void RandomAPosition(){
 		if(Vector3.Distance(transform.position,Camera.main.transform.position)>20f){
 			transform.position=GetNextPosition();
 		}

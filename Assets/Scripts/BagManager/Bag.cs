@@ -16,7 +16,7 @@ public abstract class Bag:MonoBehaviour {
     /// <summary>
     /// 是否已经得到了所有的组件
     /// </summary>
-    protected bool IsGetCompoenets = false; 
+    protected bool IsGetComponents = false; 
 
     public Sprite DefaultSprite;
 
@@ -90,13 +90,13 @@ public abstract class Bag:MonoBehaviour {
     // Use this for initialization
 
     void Start () {
-        GetAllCompoenets();
+        GetAllComponents();
         AfterStart();
     }
 
-    public void GetAllCompoenets()
+    public void GetAllComponents()
     {
-        if (IsGetCompoenets)
+        if (IsGetComponents)
         {
             return;
         }
@@ -150,7 +150,7 @@ public abstract class Bag:MonoBehaviour {
             OutputMethod(NowChooseItem);
         });
 
-        IsGetCompoenets = true;
+        IsGetComponents = true;
     }
 
     /// <summary>

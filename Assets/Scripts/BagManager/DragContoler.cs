@@ -7,7 +7,7 @@ public class DragContoler : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndD
     /// <summary>
     /// 上一次鼠标位置
     /// </summary>
-    private Vector3 LastPosion = Vector3.zero;
+    private Vector3 LastPosition = Vector3.zero;
 
     /// <summary>
     /// 开始拖拽滚动条
@@ -15,7 +15,7 @@ public class DragContoler : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndD
     /// <param name="eventData"></param>
     public void OnBeginDrag(PointerEventData eventData)
     {
-        LastPosion = Input.mousePosition;
+        LastPosition = Input.mousePosition;
     }
     /// <summary>
     /// 正在拖拽滚动条
@@ -23,11 +23,11 @@ public class DragContoler : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndD
     /// <param name="eventData"></param>
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 OffSet = Input.mousePosition - LastPosion;
+        Vector3 OffSet = Input.mousePosition - LastPosition;
 
         Content.transform.localPosition += OffSet;
 
-        LastPosion = Input.mousePosition;
+        LastPosition = Input.mousePosition;
     }
     /// <summary>
     /// 拖拽滚动条结束

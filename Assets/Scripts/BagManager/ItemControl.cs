@@ -8,7 +8,7 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
     /// <summary>
     /// 是否已经从脚本获取到了组件
     /// </summary>
-    private bool IsGetAllCompoenets = false;
+    private bool IsGetAllComponents = false;
 
     public Sprite ItemSprite
     {
@@ -31,7 +31,7 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
         set
         {
             gameObject.name = value;
-            GetAllComponentss();
+            GetAllComponents();
         }
     }
 
@@ -74,7 +74,7 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
 
     // Use this for initialization
     void Start () {
-        GetAllComponentss();
+        GetAllComponents();
     }
 
     // Update is called once per frame
@@ -82,9 +82,9 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
 		  
 	}
 
-    public void GetAllComponentss()
+    public void GetAllComponents()
     {
-        if (IsGetAllCompoenets)
+        if (IsGetAllComponents)
         {
             return;
         }
@@ -97,7 +97,7 @@ public class ItemControl : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDr
                 AfterClick();
             }
         });
-        IsGetAllCompoenets = true;
+        IsGetAllComponents = true;
     }
 
     #region 对接过来的拖拽等操作

@@ -36,7 +36,7 @@ public class NetworkControl_UI : MonoBehaviour
 
     public void Inti()
     {
-        GetAllCompoenets();
+        GetAllComponents();
         DicAllNetworkUI[name] = this;
    }
 
@@ -131,15 +131,15 @@ public class NetworkControl_UI : MonoBehaviour
         }
     }
 
-    bool IsGetAllCompoenets = false;
+    bool IsGetAllComponents = false;
     RectTransform rectTransform;
-    void GetAllCompoenets()
+    void GetAllComponents()
     {
-        if (IsGetAllCompoenets)
+        if (IsGetAllComponents)
         {
             return;
         }
-        IsGetAllCompoenets = true;
+        IsGetAllComponents = true;
         rectTransform = GetComponent<RectTransform>();
 
     }

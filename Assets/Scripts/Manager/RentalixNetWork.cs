@@ -131,9 +131,9 @@ public class RentalixNetWork : MonoBehaviour
     {
         Debug.Log("开始获取香蕉数量");
         string url = ServerUrl + @"/rentalixWorld/getUserToolList.do";
-        WWWForm wfrom = new WWWForm();
-        wfrom.AddField(@"userId", RentalixGoble.userId);
-        WWW MyWWW = new WWW(url, wfrom);
+        WWWForm wform = new WWWForm();
+        wform.AddField(@"userId", RentalixGoble.userId);
+        WWW MyWWW = new WWW(url, wform);
         yield return MyWWW;
         if (MyWWW.error == null)
         {
@@ -161,7 +161,7 @@ public class RentalixNetWork : MonoBehaviour
     //1003向IOS和Android发送：摄像头跳转页面
     public void Send1003(string message)
     {
-        AndroidManager.getInstance().sendMobibleJumpPage(message);
+        AndroidManager.getInstance().sendMobileJumpPage(message);
     }
     public void Send1004(int PositionsKey)
     {
@@ -250,7 +250,7 @@ public class RentalixNetWork : MonoBehaviour
             {
                 NewGC.IsInvoke = true;
             }
-            NewGC.RandomAPositon();
+            NewGC.RandomAPosition();
             //与图片相关的在控制服务器获取小鬼图片（不在此进行）
 
             Debug.Log("生产小鬼完毕，ID：" + NewGC.UserID);
@@ -322,7 +322,7 @@ public class RentalixNetWork : MonoBehaviour
             {
                 NewGC.IsInvoke = true;
             }
-            NewGC.RandomAPositon();
+            NewGC.RandomAPosition();
             //与图片相关的在控制服务器获取小鬼图片（不在此进行）
             yield return new WaitForSeconds(1);
         }
@@ -510,24 +510,24 @@ public class RentalixNetWork : MonoBehaviour
     {
         try
         {
-            string[] xx = str.Split('*');
-            float time = float.Parse(xx[1]);
+            string[] Values = str.Split('*');
+            float time = float.Parse(Values[1]);
             string message = string.Empty;
-            if (xx.Length >= 3)
+            if (Values.Length >= 3)
             {
-                for (int i = 2; i < xx.Length; i++)
+                for (int i = 2; i < Values.Length; i++)
                 {
-                    message += xx[i] + "*";
+                    message += Values[i] + "*";
                 }
                 message = message.Remove(message.Length - 1);
-                StartCoroutine(ForRecive2012(xx[0], time, message));
+                StartCoroutine(ForRecive2012(Values[0], time, message));
             }
             else
             {
-                StartCoroutine(ForRecive2012(xx[0], time));
+                StartCoroutine(ForRecive2012(Values[0], time));
             }
            
-            Debug.Log("延迟" + time + "秒激活方法：" + xx[0] + "，参数：" + message);
+            Debug.Log("延迟" + time + "秒激活方法：" + Values[0] + "，参数：" + message);
         }
         catch (Exception ex)
         {
@@ -572,7 +572,7 @@ public class RentalixNetWork : MonoBehaviour
     {
         try
         {
-            GameData.Instance.TartgetFPS = int.Parse(Fps);
+            GameData.Instance.TargetFPS = int.Parse(Fps);
             Debug.Log("成功设置目标刷新率为：" + Fps);
         }
         catch (Exception ex)
@@ -718,13 +718,13 @@ public class RentalixNetWork : MonoBehaviour
     private IEnumerator ForRecive3001()
     {
         string url = ServerUrl + @"/rentalixWorld/getUserNearToolList.do";
-        WWWForm wfrom = new WWWForm();
-        wfrom.AddField(@"userId", RentalixGoble.userId);
-        wfrom.AddField(@"latitude", GetGPS.Instance.Latitude + "");
-        wfrom.AddField(@"longitude", GetGPS.Instance.Longitude + "");
+        WWWForm wform = new WWWForm();
+        wform.AddField(@"userId", RentalixGoble.userId);
+        wform.AddField(@"latitude", GetGPS.Instance.Latitude + "");
+        wform.AddField(@"longitude", GetGPS.Instance.Longitude + "");
         Debug.Log("开始读香蕉");
 
-        WWW www = new WWW(url, wfrom);
+        WWW www = new WWW(url, wform);
 
         yield return www;
 
@@ -767,7 +767,7 @@ public class RentalixNetWork : MonoBehaviour
                 NewBC.Distance = (float)babanaArry[i]["distance"].ValueAsDouble();
                 NewBC.SkillRange = (float)babanaArry[i]["skillRange"].ValueAsDouble();
                 //向量的方向=[(被测向量的经纬=>unity世界系统中的向量坐标)-(中心点的向量坐标)].normalized;
-                Vector3 dri = (GetGPS.Instance.GetUnityWorldPosiontByTrapeze(NewBC.Longitude, NewBC.Latitude) - GetGPS.Instance.GetUnityWorldPosiontByTrapeze(GetGPS.Instance.WebLongtitude, GetGPS.Instance.WebLatitude)).normalized;
+                Vector3 dri = (GetGPS.Instance.GetUnityWorldPositionByTrapeze(NewBC.Longitude, NewBC.Latitude) - GetGPS.Instance.GetUnityWorldPositionByTrapeze(GetGPS.Instance.WebLongtitude, GetGPS.Instance.WebLatitude)).normalized;
                 NewBC.transform.position = Camera.main.transform.position + dri * 5;
                 //增加一些随机位移
                 NewBC.transform.position += new Vector3(UnityEngine.Random.Range(-1.5f, 1.5f), UnityEngine.Random.Range(-1.5f, 1.5f), UnityEngine.Random.Range(-1.5f, 1.5f));
@@ -857,7 +857,7 @@ public class RentalixNetWork : MonoBehaviour
     {
         try
         {
-            MyGhostUIControl.Instance.SwichTheState(int.Parse(StateType));
+            MyGhostUIControl.Instance.SwitchTheState(int.Parse(StateType));
         }
         catch (Exception ex)
         {
@@ -870,7 +870,7 @@ public class RentalixNetWork : MonoBehaviour
     {
         try
         {
-            MyGhostUIControl.Instance.SwichTheState(StateMessage);
+            MyGhostUIControl.Instance.SwitchTheState(StateMessage);
         }
         catch (Exception ex)
         {

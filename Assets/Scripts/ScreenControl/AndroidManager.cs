@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class AndroidManager : MonoBehaviour {
 
-    private static AndroidManager _instace;
+    private static AndroidManager _instance;
     public static AndroidManager getInstance() {
-        return _instace;
+        return _instance;
     }
 
     private bool _Tools = true;
@@ -71,7 +71,7 @@ public class AndroidManager : MonoBehaviour {
 
     void Awake() 
     {
-        _instace = this;
+        _instance = this;
     }
 
 	// Use this for initialization
@@ -101,7 +101,7 @@ public class AndroidManager : MonoBehaviour {
     }
 
     public void sendMobileMoment(string momentId) {
-        SetAndoridMoment(momentId);
+        SetAndroidMoment(momentId);
     }
 
     //通知安卓
@@ -111,7 +111,7 @@ public class AndroidManager : MonoBehaviour {
     }
 
     //接收信息并跳转页面，安卓
-    public void sendMobibleJumpPage(string info) {
+    public void sendMobileJumpPage(string info) {
         SetAndroidPageJump(info);
     }
 
@@ -190,7 +190,7 @@ public class AndroidManager : MonoBehaviour {
         
     }
 
-    private void SetAndoridMoment(string momentId) {
+    private void SetAndroidMoment(string momentId) {
         try
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer)
