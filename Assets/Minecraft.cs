@@ -52,9 +52,8 @@ public class Minecraft : MonoBehaviour
     {
         if (SelectedCube != null)
         {
-            CubeControler Cube = SelectedCube;
-            ListNowCubes.Remove(Cube);
-            GameObject.Destroy(Cube.gameObject);
+            ListNowCubes.Remove(SelectedCube);
+            GameObject.Destroy(SelectedCube.gameObject);
             CubeBulider.Instance.IsCreatable = true;
         }
     }

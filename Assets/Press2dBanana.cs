@@ -101,8 +101,7 @@ public class Press2dBanana : MonoBehaviour,IPointerDownHandler {
             ThrowBananaUI.transform.localScale = Vector3.one * 4;             //图片大小
         });
         ThrowBananaUI.SetAfterCallBack(() => {
-            float a = Vector2.Distance(Input.mousePosition, ThrowBananaUI.StartMousePoint);
-            if (a > 100) {
+            if (Vector2.Distance(Input.mousePosition, ThrowBananaUI.StartMousePoint) > 100) {
                 Vector3 DistanceDir = new Vector3(Input.mousePosition.x-ThrowBananaUI.StartMousePoint.x, Input.mousePosition.y - ThrowBananaUI.StartMousePoint.y, 0);
                 DistanceDir = DistanceDir.normalized;
                 CreateOneBanana(DistanceDir);

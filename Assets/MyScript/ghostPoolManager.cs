@@ -20,7 +20,7 @@ public  class ghostPoolManager :MonoBehaviour
         for(int i = 0; i < 26; ++i)
         {
             GameObject ghost =
-           (GameObject)GameObject.Instantiate(ghostPrefabs);
+           GameObject.Instantiate(ghostPrefabs);
             ghostArry1[i] = ghost;
           ghost.gameObject.name = i.ToString();
            int thSize = 2;

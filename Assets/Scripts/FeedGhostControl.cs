@@ -147,8 +147,7 @@ public class FeedGhostControl : MonoBehaviour
     }
     private void CreateOneFlower()
     {
-        FlowerControl ITF = Instantiate(FlowerPrfab).GetComponent<FlowerControl>();
-        GetAFlower = ITF;
+        GetAFlower = Instantiate(FlowerPrfab).GetComponent<FlowerControl>();
     }
 
     TrapControl GetATrap
@@ -170,8 +169,7 @@ public class FeedGhostControl : MonoBehaviour
     }
     private void CreateOneTrap()
     {
-        TrapControl ITF = Instantiate(TrapPrfab).GetComponent<TrapControl>();
-        ListTraps.Add(ITF);
+        ListTraps.Add(Instantiate(TrapPrfab).GetComponent<TrapControl>());
     }
     #endregion
 }

@@ -230,9 +230,7 @@ public class GameData : MonoBehaviour {
         yield return www;
         if (www.error == null)
         {
-            string FullStr = www.text;
-            string[] strs = SplitByString(FullStr, "<START>");
-            ADCB(strs);
+            ADCB(SplitByString(www.text, "<START>"));
         }
         else
         {

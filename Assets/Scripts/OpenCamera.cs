@@ -98,7 +98,7 @@ public class OpenCamera : MonoBehaviour
     {
         Debug.Log("设置分辨率为：" + FPS);
         WCT.requestedFPS = FPS;
-        SetScreenAndPlane((float)W, (float)H);
+        SetScreenAndPlane(W, H);
     }
 
     IEnumerator CallCamera() 

@@ -296,14 +296,12 @@ public class GhostControl : MonoBehaviour {
 
 	public void RandomPlayAnimi(){
 		NeedPlayTextureAnimi = false;
-		string temp = "PlayAnimi"+Random.Range(1,11);
-		Invoke(temp,0);
+		Invoke("PlayAnimi"+Random.Range(1,11),0);
 	}
 
 	public void PlayTheAnimi(int i,float time=0){
 		NeedPlayTextureAnimi = false;
-		string temp = "PlayAnimi"+i;
-		Invoke(temp,time);
+		Invoke("PlayAnimi"+i,time);
 	}
 
 	public void PlayTheAnimi(string AnimiName){

@@ -58,7 +58,7 @@ public class MyBagContorl : Bag {
 
     private void GetTest()
     {
-        for (int num = 64; num > 0; num--)
+        for (int num = MaxItemNumberInBag; num > 0; num--)
         {
             Item k = new Item(UnityEngine.Random.Range(1, 11).ToString(), num + 100);
             AddItemToBag(k);

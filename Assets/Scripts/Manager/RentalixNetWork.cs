@@ -111,8 +111,7 @@ public class RentalixNetWork : MonoBehaviour
         {
             if (Parms != null)
             {
-                object[] os = new object[] { Parms };
-                DicAllReciveMethod[NewMethod].Invoke(this, os);
+                DicAllReciveMethod[NewMethod].Invoke(this, new object[] { Parms });
             }
             else
             {
@@ -420,8 +419,7 @@ public class RentalixNetWork : MonoBehaviour
     //2005方法：设置游戏内游戏时间倍率
     public void Recive2005(string v)
     {
-        float value = float.Parse(v);
-        Time.timeScale = value;
+        Time.timeScale = float.Parse(v);
     }
 
     //2006方法：横竖屏转换(只需传递宽和高)(会自动检测调整小忘ui显示效果和截屏大小)
@@ -657,8 +655,7 @@ public class RentalixNetWork : MonoBehaviour
     public void Recive2023(string mes)
     {
         string[] Values = mes.Split('*');
-        NetworkControl_UI NC = NetworkControl_UI.DicAllNetworkUI[Values[0]];
-        NC.DoMethod(Values[1], mes);
+        NetworkControl_UI.DicAllNetworkUI[Values[0]].DoMethod(Values[1], mes);
     }
 
     //2026方法：切换至空白场景
