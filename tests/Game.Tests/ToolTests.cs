@@ -1,5 +1,5 @@
-// Touch in Main, part 2: the tools panel, the tool strip and its tools (bow, ghost home, genie caller, banana),
-// Press2dBanana's throw, 3002, the phone's tilt with the motion log, and the screen effects (issue 5).
+// Touch in Main: the tools panel, the tool strip and its tools (bow, ghost home, genie caller, banana),
+// Press2dBanana's throw, 3002, the phone's tilt with the motion log, and the screen effects.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Touch in Main, part 1: tapping the ghosts, the moment button, the flower and the shooting game (issue 5).
+// Touch in Main: tapping the ghosts, the moment button, the flower and the shooting game.
 // The phone is turned with `tilt` lines so that a ghost shows where the finger taps.
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Touch in Main, part 3: the wild bananas 3001 places (from the game-server stand-in): they attack while the bow is
-// chosen, an arrow kills them, and every one sits down and goes after 120 s (issue 5).
+// Touch in Main: the wild bananas 3001 places (from the game-server stand-in): they attack while the bow is
+// chosen, an arrow kills them, and every one sits down and goes after 120 s.
 using System;
 using System.Diagnostics;
 using System.Linq;
