@@ -91,11 +91,11 @@ public class MyGhostControl : MonoBehaviour {
     /// 切换UI状态
     /// </summary>
     /// <param name="WaitTime"></param>
-    /// <param name="StateNumberf"></param>
-    private IEnumerator SwitchUIState(int StateNumberf, float WaitTime)
+    /// <param name="StateNumber"></param>
+    private IEnumerator SwitchUIState(int StateNumber, float WaitTime)
     {
         yield return new WaitForSeconds(WaitTime);
-        MyGhostUIControl.Instance.SwitchTheState(StateNumberf);
+        MyGhostUIControl.Instance.SwitchTheState(StateNumber);
         MyGhostUIControl.Instance.AfterCancel = () => { MyGhostUIControl.Instance.ShowMessage(10); MyGhostUIControl.Instance.IsZeroToOne = true; };
     }
 }

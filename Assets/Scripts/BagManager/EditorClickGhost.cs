@@ -27,16 +27,16 @@ public class EditorClickGhost : MonoBehaviour {
     public bool IsCanClickNull = true;
 
     //当前选中的小鬼
-    private EditorGhostControl _ChoosenGhost;
+    private EditorGhostControl _ChosenGhost;
     public EditorGhostControl ChoseGhost
     {
         get
         {
-            return _ChoosenGhost;
+            return _ChosenGhost;
         }
         set
         {
-            _ChoosenGhost = value;
+            _ChosenGhost = value;
         }
     }
 

@@ -30,11 +30,11 @@ public class NetworkControl_UI : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Inti();
+        Init();
     }
 
 
-    public void Inti()
+    public void Init()
     {
         GetAllComponents();
         DicAllNetworkUI[name] = this;

@@ -690,7 +690,7 @@ public class RentalixNetWork : MonoBehaviour
             if (NC == null)
             {
                 NC = NewGO.AddComponent<NetworkControl_UI>();
-                NC.Inti();
+                NC.Init();
                 Debug.Log(goName + "已经成功添加控制！");
             }
             else
