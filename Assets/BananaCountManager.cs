@@ -126,7 +126,7 @@ public class BananaCountManager : MonoBehaviour {
         }
     }
     
-    public IEnumerator reduceABanana(string itemId) {           //服务器中减少一个香蕉
+    public IEnumerator retudceaBanana(string itemId) {           //服务器中减少一个香蕉
        string url = ServerUrl + "rentalixWorld/modifyToolsCount.do";  //发送请求
        WWWForm wform = new WWWForm();
        wform.headers.Add("user-agent", RentalixNetWork.Instance.GetWWWFormHead);

@@ -75,7 +75,7 @@ public class NetworkTests : GameTest, IDisposable
         Type("AndroidManager ThrowOneBanana");
         Until(() => Bananas == "2");                        // the label follows the throw
         Assert.True(Usable);
-        Type("AndroidManager reduceABanana 9003");         // the app's message starts the coroutine
+        Type("AndroidManager retudceaBanana 9003");         // the app's message starts the coroutine
         Until(() => Log.Contains("服务器减少一个香蕉的方法执行成功"));
         Assert.Contains(Server.Lines, l => l.Contains("userUseTools.do [userId=9&itemId=9001&skillRange=3] -> 200 {\"result\":\"1\"}"));
         Assert.Contains(Server.Lines, l => l.Contains("modifyToolsCount.do [userId=9&itemId=9003] -> 200 {\"result\":\"1\"}"));
